@@ -326,6 +326,10 @@ public class ConstDefine
     /// 是否使用新的存档
     /// </summary>
     public static bool isNewData = true;
+    /// <summary>
+    /// PlayerPrefs default of "IsNewData": no A/B group stored yet (the stored values are 0 and 1).
+    /// </summary>
+    public const int DefaultIsNewData = -1;
     // 计算路径长度方法
     public static float CalcPathLength(Vector3 pStartPoint, Vector3[] pPointList)
     {

@@ -1,3 +1,4 @@
+using DG.Tweening;
 using I2.Loc;
 using UnityEngine;
 using UnityEngine.UI;

@@ -69,29 +69,12 @@ public enum EquipmentType
     BoxingBag = 12,
 }
 
-public enum CustomerStatus
-{
-    None = 0,
-    WaitInLineStand = 1,
-    WaitInLineWalk = 2,
-    RunToEquipment = 3,
-    Train = 4,
-    Complete = 5,
-    WalkOut = 6,
-}
-
 public enum CustomerSwimStatus
 {
     Prepare = 0,
     Jump = 1,
     Race = 2,
     Finish = 3,
-}
-
-public enum RollerCoasterStatus
-{
-    PickingUp = 0,
-    Running = 1,
 }
 
 public enum FTUEType
@@ -180,4 +163,17 @@ public enum CounterEventType
     ADShowEnd_LevelUpMulti3,
     ADShowEnd_OffLineMulti3,
     ADShowEnd_TurnTable,
+}
+
+public enum ADType
+{
+    DoubleGold,
+    DoubleExp,
+    DoubleSpeed,
+}
+
+public enum BonusType
+{
+    Gold = 1,
+    Gem = 2,
 }

@@ -125,7 +125,7 @@ public class FTUEMaskPanelController : MonoBehaviour
         }
     }
 
-    public void SetData(FTUEType pFtueType, string pText, float pHeight, RectTransform pTargetRectTransform, OnClickButton onClickButton)
+    public void SetData(FTUEType pFtueType, string pText, float pHeight, RectTransform pTargetRectTransform = null, OnClickButton onClickButton = null)
     {
         this.gameObject.SetActive(true);
         countingLock = false;

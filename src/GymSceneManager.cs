@@ -197,6 +197,7 @@ public partial class GymSceneManager : MonoBehaviour
     public GameObject ClubTabGameObject;
     public Sprite TabSelectSprite;
     public Sprite TabUnselectSprite;
+    public Color ShopTabActiveColor;
 
     [Header("签到转盘按钮")]
     public GameObject TurnTableButtonGameObject;
@@ -240,6 +241,10 @@ public partial class GymSceneManager : MonoBehaviour
     private int CurrentPartIndex;
     [HideInInspector]
     public int CurrentWorldIndex;
+    [HideInInspector]
+    public float currentOutcomeRate;
+    [HideInInspector]
+    public float currentIncomeRate;
 
     private int gymCustomerCapacity;
     private int gymEquipmentLevel;
@@ -500,12 +505,17 @@ public partial class GymSceneManager : MonoBehaviour
     private bool isDoublingGold;
 
     private bool swimmingPoolIsOpen;
+    public enum SwimmingPoolStatus { CountingDown, Racing, End }
     private SwimmingPoolStatus swimmingPoolStatus;
     private float swimCountDown;
     private int swimCountDownInteger;
     private CustomerSwimController swimPlayerController;
     [HideInInspector]
     public int swimFinishRaceCount;
+    [HideInInspector]
+    public int swimPlayerRank = -1;
+    private List<CustomerSwimController> swimCustomerList = new List<CustomerSwimController>();
+    private List<GameObject> swimWatchCustomerList = new List<GameObject>();
     private int swimPlayerIndex;
     private float swimTimeToNextOpen;
     private int swimBonusGem;
@@ -513,6 +523,14 @@ public partial class GymSceneManager : MonoBehaviour
     private GameObject airConditionerGameObject;
     private GameObject bathRoomGameObject;
     private GameObject energyDrinkGameObject;
+    // The total level at which each facility can be bought (announced by the level-5 tutorial).
+    private int energyDrinkUnlockLevel = 5;
+    private int airConditionUnlockLevel = 5;
+    private int bathRoomUnlockLevel = 5;
+    private Dictionary<int, GameObject> doubleSpeedEffectDic = new Dictionary<int, GameObject>();
+    private List<int> currentCustomerIndexList = new List<int>();
+    // The gym floor, so a tap's effect lands where the tap hits it.
+    private Plane clickPlane = new Plane(Vector3.up, Vector3.zero);
 
     private int swimReward;
     private float floatingBonusGold;
@@ -743,5 +761,122 @@ public partial class GymSceneManager : MonoBehaviour
             default:
                 return "";
         }
+    }
+
+    public List<Vector3> GetEnterGymPath(Vector3 pStartPosition)
+    {
+        Vector3 corner = CurrentWorldIndex == 5 ? waitLineCornerPosition_world5 : waitLineCornerPosition;
+        return new List<Vector3> { pStartPosition, corner, enterGymPosition };
+    }
+
+    public List<Vector3> GetPathToEquipment(int pEquipmentIndex)
+    {
+        List<Vector3> path = new List<Vector3> { enterGymPosition };
+        foreach (int pointIndex in ConstDefine.PathMapToEquipment[CurrentPartIndex][pEquipmentIndex])
+        {
+            path.Add(pathPositionList[CurrentPartIndex][pointIndex]);
+        }
+        path.Add(equipmentPositionList[CurrentPartIndex][pEquipmentIndex]);
+        return path;
+    }
+
+    public List<Vector3> GetPathToExit(int pEquipmentIndex)
+    {
+        List<Vector3> path = new List<Vector3> { equipmentPositionList[CurrentPartIndex][pEquipmentIndex] };
+        foreach (int pointIndex in ConstDefine.PathMapToExit[CurrentPartIndex][pEquipmentIndex])
+        {
+            path.Add(pathPositionList[CurrentPartIndex][pointIndex]);
+        }
+        path.Add(exitGymPosition);
+        path.Add(exitGymPosition1);
+        path.Add(exitGymPosition2);
+        path.Add(CurrentWorldIndex == 5 ? exitGymPosition3_world5 : exitGymPosition3);
+        return path;
+    }
+
+    public void ShowDoubleSpeedEffectOnEquipment(int pEquipmentIndex)
+    {
+        if (doubleSpeedEffectDic.ContainsKey(pEquipmentIndex))
+        {
+            return;
+        }
+        GameObject effect = Instantiate(Resources.Load("Prefabs/Effect/DoubleSpeedEffect")) as GameObject;
+        effect.transform.SetParent(equipmentGameObjectList[pEquipmentIndex].transform, false);
+        doubleSpeedEffectDic.Add(pEquipmentIndex, effect);
+    }
+
+    public void HideDoubleSpeedEffectOnEquipment(int pEquipmentIndex)
+    {
+        GameObject effect;
+        if (doubleSpeedEffectDic.TryGetValue(pEquipmentIndex, out effect))
+        {
+            Destroy(effect);
+            doubleSpeedEffectDic.Remove(pEquipmentIndex);
+        }
+    }
+
+    /// <summary>
+    /// World 0 measures the time since the app was last closed or sent to the background, a world
+    /// index the time since that world was left. Under MinOffLineTime there is no reward;
+    /// otherwise the time is capped at the manager's maximum and the base reward is set.
+    /// </summary>
+    public bool CheckNeedShowOffLineRewardByWorld(int pWorldIndex)
+    {
+        float offLineSeconds;
+        if (pWorldIndex == 0)
+        {
+            offLineSeconds = TimeManager.Instance.GetOfflineSeconds();
+        }
+        else
+        {
+            long leftTick = System.Convert.ToInt64(PlayerPrefs.GetString("OffLineTimeTick" + pWorldIndex.ToString(), System.DateTime.Now.Ticks.ToString()));
+            offLineSeconds = (float)new System.TimeSpan(System.DateTime.Now.Ticks - leftTick).TotalSeconds;
+        }
+        if (offLineSeconds < ConstDefine.MinOffLineTime)
+        {
+            return false;
+        }
+        offLineSeconds = Mathf.Min(offLineSeconds, saveData.GetMaxOfflineTime());
+        offLineBaseReward = offLineSeconds * CalculateGoldEarnRate(CurrentWorldIndex) * ConstDefine.OffLineRewardRate;
+        return true;
+    }
+
+    public void ShowOfflineRewardPanel()
+    {
+        OffLineRewardPopUpGameObject.SetActive(true);
+        OffLineRewardText.text = GetNumberStringByValue(offLineBaseReward);
+        bool couldShowAD = TGSDKManager.CouldShowAD("OffLineMulti3");
+        OffLineMulti3Button.interactable = couldShowAD;
+        OffLineADNotAvailableGameObject.SetActive(!couldShowAD);
+        OffLineBackLightGameObject.transform.DOKill();
+        OffLineBackLightGameObject.transform.DORotate(new Vector3(0f, 0f, 360f), 4f, RotateMode.FastBeyond360).SetLoops(-1, LoopType.Incremental).SetEase(Ease.Linear).SetTarget(OffLineBackLightGameObject.transform);
+        CounterManager.SendEvent(CounterEventType.ADButtonShow_OffLineMulti3);
+        alreadyShowOffLineReward = true;
+    }
+
+    public void ClickOffLineCollectButton()
+    {
+        OffLineRewardPopUpGameObject.SetActive(false);
+        ShowAddGoldEffectAtPosition(OffLineCollectButton.transform.position, offLineBaseReward);
+    }
+
+    public void CompleteOffLineMulti3()
+    {
+        OffLineRewardPopUpGameObject.SetActive(false);
+        ShowAddGoldEffectAtPosition(OffLineMulti3Button.transform.position, offLineBaseReward * 3);
+    }
+
+    public void CheckGemPlusPopupButton()
+    {
+        bool couldShowAD = TGSDKManager.CouldShowAD("GemPlus");
+        GemPlusADButton.interactable = couldShowAD;
+        GemPlusADNotAvailableText.gameObject.SetActive(!couldShowAD);
+        CounterManager.SendEvent(CounterEventType.ADButtonShow_GemPlus);
+    }
+
+    public void GetGemPlusReward()
+    {
+        ShowAddGemEffectAtPosition(GemPlusADButton.transform.position, ConstDefine.EachADGemReward);
+        CheckGemPlusPopupButton();
     }
 }
