@@ -29,6 +29,9 @@ namespace GymHost
             return ArrayLengths.TryGetValue(field, out int n) ? n : 5;
         }
 
+        /// <summary>The local time server the check-in asks, started once for the process.</summary>
+        private static readonly Lazy<TimeServer.LocalTimeServer> timeServer = new Lazy<TimeServer.LocalTimeServer>(() => new TimeServer.LocalTimeServer());
+
         public static GymSceneManager Build()
         {
             GymSceneManager gym = null;
@@ -55,6 +58,7 @@ namespace GymHost
                 Root<CounterManager>("CounterManager");
                 Root<TGSDKManager>("TGSDKManager");
                 CheckIn checkIn = Root<CheckIn>("CheckIn");
+                checkIn.TimeServerUrl = timeServer.Value.Url;
                 TurnTable turnTable = Root<TurnTable>("TurnTable");
                 Root<FPS>("FPS");
                 Root<EventSystem>("EventSystem");

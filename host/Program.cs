@@ -21,6 +21,7 @@ namespace GymHost
             Screen.width = 1080;
             Screen.height = 1920;
             if (scene == "gym") GymScene.Build();
+            else if (scene == "battle") BattleScene.Build();
             else
             {
                 Console.WriteLine("usage: GymHost gym|battle [--prefs FILE]");

@@ -27,6 +27,8 @@ public class CheckIn : MonoBehaviour
         }
     }
     public Text ADNotAvailableText;
+    // The time service that tells a new day; the host points it at its own.
+    public string TimeServerUrl = "http://www.hko.gov.hk/cgi-bin/gts/time5a.pr?a=2";
 
     private void Awake()
     {
@@ -223,7 +225,7 @@ public class CheckIn : MonoBehaviour
     }
     System.Collections.IEnumerator CheckNewDay()
     {
-        UnityWebRequest webRequest = UnityWebRequest.Get("http://www.hko.gov.hk/cgi-bin/gts/time5a.pr?a=2");
+        UnityWebRequest webRequest = UnityWebRequest.Get(TimeServerUrl);
 
         yield return webRequest.SendWebRequest();
 

@@ -24,6 +24,7 @@ public partial class GymSceneManager : MonoBehaviour
         outGymCustomerList = new List<CustomerController>();
         emptyEquipmentList = new List<int>();
 
+        OffLineTimeCountDown();
         LoadScene();
 
         // Setup buttons
@@ -175,7 +176,7 @@ public partial class GymSceneManager : MonoBehaviour
         ADDoubleBonusButton.onClick.RemoveAllListeners();
         ADFloatingButton.onClick.AddListener(() =>
         {
-            TGSDKManager.ShowAD("AD_SCENE_ID_FLOAT_BONUS");
+            TGSDKManager.ShowAD(TGSDKManager.RANDOM_FLOAT);
             CounterManager.SendEvent(CounterEventType.ADButtonClick_FloatBonus);
         });
         // The floating bonus gap is drawn at random: 100 times a factor from 0.7 to 1.3 gives
@@ -212,7 +213,7 @@ public partial class GymSceneManager : MonoBehaviour
             sq.Append(OffLineMulti3Button.transform.DOScale(1.1f, 0.1f));
             sq.Append(OffLineMulti3Button.transform.DOScale(1f, 0.1f));
             sq.SetTarget(OffLineMulti3Button);
-            TGSDKManager.ShowAD("AD_SCENE_ID_OFFLINE_MULTI3");
+            TGSDKManager.ShowAD(TGSDKManager.OFFLINE_REWARD_MULTI3);
         });
         OffLineCollectButton.onClick.RemoveAllListeners();
         OffLineCollectButton.onClick.AddListener(ClickOffLineCollectButton);
@@ -385,13 +386,13 @@ public partial class GymSceneManager : MonoBehaviour
                 switch (currentDoubleADType)
                 {
                     case ADType.DoubleExp:
-                        TGSDKManager.ShowAD("AD_SCENE_ID_DOUBLE_EXP");
+                        TGSDKManager.ShowAD(TGSDKManager.DOUBLE_EXP);
                         break;
                     case ADType.DoubleGold:
-                        TGSDKManager.ShowAD("AD_SCENE_ID_DOUBLE_GOLD");
+                        TGSDKManager.ShowAD(TGSDKManager.DOUBLE_GOLD);
                         break;
                     case ADType.DoubleSpeed:
-                        TGSDKManager.ShowAD("AD_SCENE_ID_DOUBLE_SPEED");
+                        TGSDKManager.ShowAD(TGSDKManager.DOUBLE_SPEED);
                         break;
                 }
             }

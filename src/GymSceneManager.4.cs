@@ -5,7 +5,7 @@ using UnityEngine.UI;
 
 public partial class GymSceneManager : MonoBehaviour
 {
-	private const string LevelUpMulti3ADPlacementId = "YOUR_LEVELUP_MULTI3_PLACEMENT_ID";
+	private const string LevelUpMulti3ADPlacementId = TGSDKManager.LEVEL_UP_MULTI3;
 
 	/// <summary>
 	/// 点击经理按钮，花费钻石升级经理

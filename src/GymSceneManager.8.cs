@@ -37,6 +37,26 @@ public partial class GymSceneManager : MonoBehaviour
         DoubleBonusCountingDownText.gameObject.SetActive(false);
         ADMultiTwoGameObject.SetActive(false);
     }
+    void OnApplicationPause(bool pIsPause)
+    {
+        if (pIsPause)
+        {
+            SaveSwimTimeLeft();
+        }
+    }
+
+    void OnApplicationQuit()
+    {
+        SaveSwimTimeLeft();
+    }
+
+    // What OffLineTimeCountDown reads back at the next start.
+    void SaveSwimTimeLeft()
+    {
+        PlayerPrefs.SetString("OffLineTimeTick", DateTime.Now.Ticks.ToString());
+        PlayerPrefs.SetFloat("SwimNextOpenTimeLeft", swimTimeToNextOpen);
+    }
+
     void OffLineTimeCountDown()
     {
         // The pool countdown is only restored once TotalLevel1 reaches 4. Below that,

@@ -183,7 +183,7 @@ public class SaveData
             InitialCustomer();
             for (int i = 1; i <= 4; i++)
             {
-                PlayerPrefs.SetFloat("CurrentTicketCount" + CurrentWorldIndex, PlayerPrefs.GetFloat("CurrentTicketCount" + CurrentWorldIndex));
+                PlayerPrefs.SetFloat("CurrentTicketCount" + i, PlayerPrefs.GetFloat("CurrentTicketCount" + i));
             }
             
             PlayerPrefs.SetInt("ManagerLevel", 0);

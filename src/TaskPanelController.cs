@@ -18,7 +18,11 @@ public class TaskPanelController : MonoBehaviour
     {
         TaskClass task = GymSceneManager.Instance.saveData.GetCurrentTask();
         if (task == null || this.gameObject==null)
+        {
+            GetComponent<Button>().onClick.RemoveAllListeners();
+            RedPointGameObject.SetActive(false);
             return;
+        }
         if (task != null)
         {
             TaskDescriptionText.text = GymSceneManager.Instance.saveData.GetTaskDescription(task);

@@ -204,7 +204,7 @@ public class WorldSelectionPanelController : MonoBehaviour {
             {
                 trainCompleteCountList[i]++;
                 trainCompleteAccumulateList[i] -= trainCompleteGapList[i];
-                WorldCompleteTrainTextList[i].text = string.Format(LocalizationManager.GetTranslation("WorldCompleteTrain"), GymSceneManager.Instance.GetNumberStringByValue(trainCompleteCountList[i]));
+                WorldCompleteTrainNumberList[i].text = GymSceneManager.Instance.GetNumberStringByValue(trainCompleteCountList[i]);
             }
         }
 

@@ -64,6 +64,7 @@
 			
 			public static void GotoAppStore()
 			{
+				Application.OpenURL("market://details?id=" + Application.identifier);
 			}
 
 			public static bool IsReady(string type) {

@@ -102,6 +102,7 @@ namespace UnityEngine
     public static class Application
     {
         public static int targetFrameRate;
+        public static string identifier = "YOUR_APP_IDENTIFIER";
 
         public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
     }
