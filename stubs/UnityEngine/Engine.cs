@@ -341,6 +341,7 @@ namespace UnityEngine
             GameObject copy;
             try { copy = CopyTree(source, null, map); }
             finally { loading = wasLoading; }
+            copy.name = source.name + "(Clone)";
             foreach (KeyValuePair<Object, Object> pair in map)
             {
                 if (pair.Key is Component from && !(from is Transform)) CopyFields(from, (Component)pair.Value, map);
