@@ -127,6 +127,11 @@ namespace UnityEngine
 
         public static void Reset()
         {
+            foreach (GameObject go in gameObjects)
+            {
+                foreach (Component c in go.components) c.destroyed = true;
+                go.destroyed = true;
+            }
             gameObjects.Clear();
             behaviours.Clear();
             destroyQueue.Clear();

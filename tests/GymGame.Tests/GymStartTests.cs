@@ -67,6 +67,7 @@ namespace GymGame.Tests
         [Fact]
         public void ProgressComesBackAfterARestart()
         {
+            NewSave();
             SkipTutorials();
             PlayerPrefs.SetFloat("Gold", 10000);
             StartGym();

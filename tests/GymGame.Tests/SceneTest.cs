@@ -27,6 +27,12 @@ namespace GymGame.Tests
         protected GymSceneManager Gym { get { return GymSceneManager.Instance; } }
         protected SaveData Save { get { return GymSceneManager.Instance.saveData; } }
 
+        /// <summary>Makes a new save, as the first start would, for a test to change before it starts.</summary>
+        protected static void NewSave()
+        {
+            new SaveData().Load();
+        }
+
         /// <summary>Marks the tutorial steps as seen, as a save past them would.</summary>
         protected static void SkipTutorials()
         {
