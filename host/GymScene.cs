@@ -23,6 +23,13 @@ namespace GymHost
             { "SwimRankGemGameObjectList", 4 }, { "SwimRankStarChangeGameObjectList", 4 }, { "SwimRankStarGameObjectList", 1 },
         };
 
+        private static readonly string[] HiddenAtLoad =
+        {
+            "OffLineRewardPopUpGameObject", "RewardConfirmPanelGameObject", "ADDoubleBonusButton", "ADMultiTwoGameObject",
+            "DoubleBonusCountingDownText", "ADFloatingButton", "DoubleExpEffectGameObject", "SwimUIGroupGameObject",
+            "SwimmingPoolRootGameObject", "SwimCameraGameObject", "SwimPriceGivingPopupGameObject", "SwimCelebrationEffectGameObject",
+        };
+
         private static int Length(string field)
         {
             // The world selection panel has one entry a world in each of its lists.
@@ -102,6 +109,12 @@ namespace GymHost
                 gym.PathPointRoot = PathPoints();
 
                 Fill(filled, Length);
+                // The popups, offers and the pool that the code opens are hidden in the scene.
+                foreach (string hidden in HiddenAtLoad)
+                {
+                    object value = typeof(GymSceneManager).GetField(hidden).GetValue(gym);
+                    (value as GameObject ?? ((Component)value).gameObject).SetActive(false);
+                }
 
                 // The clicks the Inspector wires to CheckIn and TurnTable.
                 Wire(gym.CheckInButtonGameObject, checkIn.OnOpenBtn);

@@ -845,9 +845,22 @@ public partial class GymSceneManager : MonoBehaviour
     {
         OffLineRewardPopUpGameObject.SetActive(true);
         OffLineRewardText.text = GetNumberStringByValue(offLineBaseReward);
-        bool couldShowAD = TGSDKManager.CouldShowAD("OffLineMulti3");
-        OffLineMulti3Button.interactable = couldShowAD;
-        OffLineADNotAvailableGameObject.SetActive(!couldShowAD);
+        OffLineMulti3Button.DOKill();
+        OffLineMulti3Button.interactable = false;
+        OffLineADNotAvailableGameObject.SetActive(true);
+        // Checks once a second until an ad can be shown, as the level-up panel does.
+        Sequence checkSequence = DOTween.Sequence();
+        checkSequence.AppendCallback(() =>
+        {
+            if (TGSDKManager.CouldShowAD("OffLineMulti3"))
+            {
+                OffLineMulti3Button.interactable = true;
+                OffLineADNotAvailableGameObject.SetActive(false);
+                OffLineMulti3Button.DOKill();
+            }
+        });
+        checkSequence.AppendInterval(1f);
+        checkSequence.SetLoops(-1).SetUpdate(true).SetTarget(OffLineMulti3Button);
         OffLineBackLightGameObject.transform.DOKill();
         OffLineBackLightGameObject.transform.DORotate(new Vector3(0f, 0f, 360f), 4f, RotateMode.FastBeyond360).SetLoops(-1, LoopType.Incremental).SetEase(Ease.Linear).SetTarget(OffLineBackLightGameObject.transform);
         CounterManager.SendEvent(CounterEventType.ADButtonShow_OffLineMulti3);

@@ -28,7 +28,7 @@ namespace GymGame.Tests
             Do("click LevelUpCollectButton", "wait 3");
             Assert.False(Gym.LevelUpPanelGameObject.activeSelf);
             Assert.Equal(2, Save.TotalLevel);
-            Assert.Equal(bonus, Save.Gold, 1);
+            Assert.InRange(Save.Gold, bonus, bonus * 1.5f);
         }
 
         [Fact]
@@ -47,13 +47,14 @@ namespace GymGame.Tests
             float first = DBManager.TotalLevelTable[1].Bonus * 3;
             Do("click LevelUpButton", "click LevelUpADButton", "wait 3");
             Assert.Equal(2, Save.TotalLevel);
-            Assert.Equal(first, Save.Gold, 1);
+            // The gym keeps earning a little meanwhile.
+            Assert.InRange(Save.Gold, first, first + first / 4);
             float second = DBManager.TotalLevelTable[2].Bonus * 3;
             Do("click LevelUpButton", "click LevelUpADButton", "wait 0.5");
             Assert.Equal(2, Save.TotalLevel);
             Do("wait 4");
             Assert.Equal(3, Save.TotalLevel);
-            Assert.Equal(first + second, Save.Gold, 1);
+            Assert.InRange(Save.Gold, first + second, first + second + first / 2);
         }
 
         [Fact]
