@@ -108,7 +108,11 @@ namespace GymHost
                 gym.LevelUpProcessBar = Add<Image>("LevelUpProcessBar", Obj("LevelUpProcessBarFrame", gym).transform);
                 gym.PathPointRoot = PathPoints();
 
+                // The wheel's free button sits in the object that hides it once the free spin is used.
+                turnTable.FreeButtonGameObject = Obj("FreeButtonGameObject", turnTable);
+                turnTable.FreeButton = MakeButton("FreeButton", turnTable.FreeButtonGameObject.transform);
                 Fill(filled, Length);
+                foreach (GameObject mark in checkIn.gettedGOs) mark.SetActive(false);
                 // The popups, offers and the pool that the code opens are hidden in the scene.
                 foreach (string hidden in HiddenAtLoad)
                 {

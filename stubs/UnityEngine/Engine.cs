@@ -398,7 +398,10 @@ namespace UnityEngine
                     if (f.IsInitOnly) continue;
                     bool serialized = (f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsDefined(typeof(NonSerializedAttribute));
                     if (!engineType && !serialized) continue;
-                    f.SetValue(to, Remap(f.GetValue(from), map));
+                    object value = f.GetValue(from);
+                    // An engine object's runtime state (listeners added in code, parameters) starts anew.
+                    if (engineType && value != null && !(value is string) && !value.GetType().IsValueType && !(value is Object) && !(value is Array)) continue;
+                    f.SetValue(to, Remap(value, map));
                 }
             }
         }

@@ -13,7 +13,8 @@ namespace UnityEngine.Networking
 
     public class UnityWebRequestAsyncOperation : AsyncOperation
     {
-        internal UnityWebRequestAsyncOperation(Task task) { completed = () => task.IsCompleted; }
+        // The frame that checks waits for the answer, so it comes on the frame after the send.
+        internal UnityWebRequestAsyncOperation(Task task) { completed = () => task.Wait(TimeSpan.FromSeconds(15)); }
     }
 
     public class UnityWebRequest

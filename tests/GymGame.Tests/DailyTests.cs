@@ -1,0 +1,119 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace GymGame.Tests
+{
+    /// <summary>Jobs 12-15: daily check-in, lucky wheel, main task and achievements.</summary>
+    public class DailyTests : SceneTest
+    {
+        private void StartAt(int level, Action seed = null)
+        {
+            NewSave();
+            SkipTutorials();
+            PlayerPrefs.SetInt("TotalLevel1", level);
+            if (seed != null) seed();
+            StartGym();
+            Do("wait 0.5");
+        }
+
+        [Fact]
+        public void CheckInSeesANewDayFromTheTimeServerAndPaysOnce()
+        {
+            StartAt(3, () =>
+            {
+                PlayerPrefs.SetInt("DayOfYear", DateTime.Now.AddDays(-2).DayOfYear);
+                PlayerPrefs.SetInt("NewDay", 0);
+                PlayerPrefs.SetInt("NewDayForTurnTable", 0);
+            });
+            for (int i = 0; i < 50 && PlayerPrefs.GetInt("NewDay") == 0; i++) Do("wait 0.1");
+            Assert.Equal(1, PlayerPrefs.GetInt("NewDay"));
+            Assert.Equal(1, PlayerPrefs.GetInt("NewDayForTurnTable"));
+            Assert.True(Gym.CheckInRedPointGameObject.activeSelf);
+            Assert.True(Gym.TurnTableRedPointGameObject.activeSelf);
+            Do("click CheckInButtonGameObject", "click claimBtn", "wait 3");
+            Assert.Equal(ConstDefine.SignInGemReward[0], Save.Gem);
+            Assert.True(CheckIn.Instance.tomorrow.activeSelf);
+            Do("click CheckIn/closeBtn", "click CheckInButtonGameObject", "click claimBtn");
+            Assert.Equal(1, PlayerPrefs.GetInt("CheckInDay"));
+        }
+
+        [Fact]
+        public void CheckInWeekStartsAgainAfterDaySeven()
+        {
+            StartAt(3, () => PlayerPrefs.SetInt("CheckInDay", 7));
+            Do("click CheckInButtonGameObject");
+            Assert.False(CheckIn.Instance.gettedGOs[0].activeSelf);
+            Do("click CheckIn/adBtn", "wait 4");
+            Assert.Equal(1, PlayerPrefs.GetInt("CheckInDay"));
+            Assert.Equal(2 * ConstDefine.SignInGemReward[0], Save.Gem);
+        }
+
+        [Fact]
+        public void WheelGivesOneFreeSpinADayAndMoreThroughAds()
+        {
+            StartAt(3);
+            // A new save's first day comes from the time server.
+            for (int i = 0; i < 50 && PlayerPrefs.GetInt("NewDayForTurnTable") == 0; i++) Do("wait 0.1");
+            Do("click TurnTableButtonGameObject", "wait 1", "click FreeButton", "wait 5");
+            Assert.Equal(1, PlayerPrefs.GetInt("LuckyWheelCount"));
+            Assert.True(Save.Gold > 0 || Save.Gem > 0);
+            Do("click FreeButton");
+            Assert.False(TurnTable.Instance.FreeButtonGameObject.activeSelf);
+            Do("click TurnTable/adBtn", "wait 6");
+            Assert.Equal(2, PlayerPrefs.GetInt("LuckyWheelCount"));
+        }
+
+        [Fact]
+        public void MainTaskIsClaimedThenTheNextOneShows()
+        {
+            StartAt(6, () => PlayerPrefs.SetInt("TicketLevel1", 6));
+            TaskClass first = DBManager.TaskList[0];
+            Assert.Equal(Save.GetTaskDescription(first), Gym.MainTaskPanelController.TaskDescriptionText.text);
+            Assert.True(Gym.MainTaskPanelController.RedPointGameObject.activeSelf);
+            Do("click MainTaskPanelController", "wait 3");
+            Assert.Equal(1, PlayerPrefs.GetInt("TaskProcess1"));
+            Assert.True(Save.Gold >= first.BonusParam * Gym.currentIncomeRate);
+            Assert.Equal(Save.GetTaskDescription(DBManager.TaskList[1]), Gym.MainTaskPanelController.TaskDescriptionText.text);
+            Assert.False(Gym.MainTaskPanelController.RedPointGameObject.activeSelf);
+        }
+
+        [Fact]
+        public void LastTaskPaysOnce()
+        {
+            TaskClass last = DBManager.TaskList[DBManager.TaskList.Count - 1];
+            StartAt(6, () =>
+            {
+                PlayerPrefs.SetInt("TaskProcess1", DBManager.TaskList.Count - 1);
+                PlayerPrefs.SetInt("EquipmentLevel1", last.TaskParam);
+            });
+            Assert.True(Save.CheckTaskComplete(last));
+            Do("click MainTaskPanelController", "wait 3");
+            int gems = Save.Gem;
+            Assert.Equal((int)last.BonusParam, gems);
+            Assert.False(Gym.MainTaskPanelController.RedPointGameObject.activeSelf);
+            Do("click MainTaskPanelController", "wait 3");
+            Assert.Equal(gems, Save.Gem);
+        }
+
+        [Fact]
+        public void AchievementsListCompletedFirstAndPayGemsOnce()
+        {
+            StartAt(6, () => PlayerPrefs.SetInt("SignInCount", 1));
+            Assert.True(Gym.AchievementRedPointGameObject.activeSelf);
+            Do("click AchievementPanelButton");
+            Transform content = Gym.AchievementManager.ContentRectTransform;
+            Assert.Equal(Save.GetCurrentAchievementList().Count, content.childCount);
+            AchievementItemController first = content.GetChild(0).GetComponent<AchievementItemController>();
+            Assert.True(first.CompleteButton.interactable);
+            Assert.False(content.GetChild(1).GetComponent<AchievementItemController>().CompleteButton.interactable);
+            Do("click TaskItem(Clone)/CompleteButton", "wait 3");
+            Assert.Equal(10, Save.Gem);
+            Assert.Equal(1, PlayerPrefs.GetInt("Achievement1001"));
+            Assert.DoesNotContain(Save.GetCurrentAchievementList(), task => task.TaskID == 1001);
+            Assert.Equal(Save.GetCurrentAchievementList().Count, content.childCount);
+        }
+    }
+}
