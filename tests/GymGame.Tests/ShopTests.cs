@@ -119,7 +119,7 @@ namespace GymGame.Tests
             Do("click EnergyDrinkButton", "click AirConditionButton", "click BathRoomButton");
             Assert.Equal(0, Save.EnergyDrinkLevel + Save.AirConditionLevel + Save.BathRoomLevel);
             Engine.Reset();
-            PlayerPrefs.FilePath = PrefsPath + ".5";
+            System.IO.File.Delete(PrefsPath);
             StartWith(gold: 1e9f, level: 5);
             Do("click EnergyDrinkButton", "click AirConditionButton", "click BathRoomButton");
             Assert.Equal(1, Save.EnergyDrinkLevel);
