@@ -98,7 +98,7 @@ namespace GymGame.Tests
             float reward = 1800 * Gym.CalculateGoldEarnRate(1) * ConstDefine.OffLineRewardRate;
             Do("click OffLineCollectButton", "wait 3");
             Assert.False(Gym.OffLineRewardPopUpGameObject.activeSelf);
-            Assert.InRange(Save.Gold, reward, reward * 1.1f);
+            Assert.InRange(Save.Gold, reward, reward + 150);
         }
 
         [Fact]
@@ -117,7 +117,7 @@ namespace GymGame.Tests
             Assert.Equal(Gym.GetNumberStringByValue(capped), Gym.OffLineRewardText.text);
             Do("click OffLineMulti3Button", "wait 4");
             Assert.False(Gym.OffLineRewardPopUpGameObject.activeSelf);
-            Assert.InRange(Save.Gold, 3 * capped, 3.1f * capped);
+            Assert.InRange(Save.Gold, 3 * capped, 3 * capped + 150);
         }
     }
 }

@@ -28,7 +28,7 @@ namespace GymGame.Tests
             Do("click LevelUpCollectButton", "wait 3");
             Assert.False(Gym.LevelUpPanelGameObject.activeSelf);
             Assert.Equal(2, Save.TotalLevel);
-            Assert.InRange(Save.Gold, bonus, bonus * 1.5f);
+            Assert.InRange(Save.Gold, bonus, bonus + 150);
         }
 
         [Fact]
@@ -48,13 +48,13 @@ namespace GymGame.Tests
             Do("click LevelUpButton", "click LevelUpADButton", "wait 3");
             Assert.Equal(2, Save.TotalLevel);
             // The gym keeps earning a little meanwhile.
-            Assert.InRange(Save.Gold, first, first + first / 4);
+            Assert.InRange(Save.Gold, first, first + 150);
             float second = DBManager.TotalLevelTable[2].Bonus * 3;
             Do("click LevelUpButton", "click LevelUpADButton", "wait 0.5");
             Assert.Equal(2, Save.TotalLevel);
             Do("wait 4");
             Assert.Equal(3, Save.TotalLevel);
-            Assert.InRange(Save.Gold, first + second, first + second + first / 2);
+            Assert.InRange(Save.Gold, first + second, first + second + 150);
         }
 
         [Fact]
