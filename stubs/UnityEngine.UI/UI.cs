@@ -33,7 +33,6 @@ namespace UnityEngine.EventSystems
     public class PointerEventData
     {
         public Vector2 position;
-        public Vector2 delta;
     }
 
     public interface IBeginDragHandler { void OnBeginDrag(PointerEventData eventData); }
@@ -53,11 +52,8 @@ namespace UnityEngine.UI
 
     public class Image : Graphic
     {
-        public enum Type { Simple, Sliced, Tiled, Filled }
-
         public Sprite sprite;
         public float fillAmount = 1f;
-        public Type type;
     }
 
     public class RawImage : Graphic
@@ -69,7 +65,6 @@ namespace UnityEngine.UI
     {
         public string text = "";
         public TextAnchor alignment;
-        public int fontSize = 14;
     }
 
     public class Selectable : Behaviour

@@ -52,14 +52,10 @@ namespace UnityEngine
         public static int StringToHash(string name) { return name.GetHashCode(); }
 
         public void SetTrigger(int id) { parameters[id] = true; }
-        public void SetTrigger(string name) { SetTrigger(StringToHash(name)); }
         public void SetBool(int id, bool value) { parameters[id] = value; }
-        public void SetBool(string name, bool value) { SetBool(StringToHash(name), value); }
         public void SetFloat(int id, float value) { parameters[id] = value; }
         public void SetFloat(string name, float value) { SetFloat(StringToHash(name), value); }
         public void SetInteger(int id, int value) { parameters[id] = value; }
-        public void SetInteger(string name, int value) { SetInteger(StringToHash(name), value); }
-        public float GetFloat(string name) { return parameters.TryGetValue(StringToHash(name), out object v) ? (float)v : 0f; }
 
         public void Play(string stateName, int layer, float normalizedTime)
         {

@@ -17,8 +17,6 @@ namespace UnityEngine
         public static float unscaledDeltaTime { get; internal set; }
         public static float time { get; internal set; }
         public static float unscaledTime { get; internal set; }
-        public static float realtimeSinceStartup { get { return unscaledTime; } }
-        public static int frameCount { get; internal set; }
     }
 
     public class YieldInstruction { }
@@ -87,7 +85,6 @@ namespace UnityEngine
             Time.deltaTime = dt * Time.timeScale;
             Time.unscaledTime += dt;
             Time.time += Time.deltaTime;
-            Time.frameCount++;
 
             List<MonoBehaviour> frame = behaviours.ToList();
             foreach (MonoBehaviour b in frame)
@@ -140,7 +137,6 @@ namespace UnityEngine
             loading = false;
             Time.timeScale = 1f;
             Time.time = Time.unscaledTime = Time.deltaTime = Time.unscaledDeltaTime = 0;
-            Time.frameCount = 0;
             Input.Clear();
             Resources.registry.Clear();
             PlayerPrefs.Reset();
@@ -364,7 +360,6 @@ namespace UnityEngine
         {
             GameObject go = new GameObject(source.name);
             go.activeSelfFlag = source.activeSelfFlag;
-            go.layer = source.layer;
             map[source] = go;
             map[source.transform] = go.transform;
             RectTransform from = (RectTransform)source.transform, to = (RectTransform)go.transform;

@@ -54,7 +54,6 @@ namespace UnityEngine
         internal bool activeSelfFlag = true;
         internal bool assetRoot;
         private readonly RectTransform ownTransform;
-        public int layer;
 
         public GameObject() : this("New Game Object") { }
 
