@@ -8,20 +8,10 @@ namespace GymGame.Tests
     /// <summary>Jobs 8-11: the double bonus, the floating bonus, the gem bag and the offline reward.</summary>
     public class BonusTests : SceneTest
     {
-        private void StartAt(int level, Action seed = null)
-        {
-            NewSave();
-            SkipTutorials();
-            PlayerPrefs.SetInt("TotalLevel1", level);
-            if (seed != null) seed();
-            StartGym();
-            Do("wait 0.5");
-        }
-
         [Fact]
         public void DoubleGoldRunsNinetySecondsFreeTheFirstTime()
         {
-            StartAt(2);
+            StartGymAt(2);
             Gym.ShowDoubleBonusADEntrance(1);
             Do("click ADDoubleBonusButton");
             Assert.True(Gym.RewardConfirmPanelGameObject.activeSelf);
@@ -38,7 +28,7 @@ namespace GymGame.Tests
         [Fact]
         public void WatchedDoubleGoldAdStartsTheEffect()
         {
-            StartAt(2, () => PlayerPrefs.SetInt("FirstDoubleBonusADClick", 0));
+            StartGymAt(2, () => PlayerPrefs.SetInt("FirstDoubleBonusADClick", 0));
             Gym.ShowDoubleBonusADEntrance(1);
             Do("click ADDoubleBonusButton", "click RewardPanelWatchADButton");
             Assert.False(Gym.DoubleBonusCountingDownText.gameObject.activeSelf);
@@ -50,7 +40,7 @@ namespace GymGame.Tests
         [Fact]
         public void CancelDropsTheDoubleOffer()
         {
-            StartAt(2);
+            StartGymAt(2);
             Gym.ShowDoubleBonusADEntrance(2);
             Do("click ADDoubleBonusButton", "click RewardPanelCancelButton");
             Assert.False(Gym.RewardConfirmPanelGameObject.activeSelf);
@@ -61,7 +51,7 @@ namespace GymGame.Tests
         [Fact]
         public void FloatingBonusAdPaysGold()
         {
-            StartAt(2);
+            StartGymAt(2);
             for (int i = 0; i < 140 && !Gym.ADFloatingButton.gameObject.activeSelf; i++) Do("wait 1");
             Assert.True(Gym.ADFloatingButton.gameObject.activeSelf);
             float gold = Save.Gold;
@@ -74,7 +64,7 @@ namespace GymGame.Tests
         [Fact]
         public void GemBagAdPaysGems()
         {
-            StartAt(3);
+            StartGymAt(3);
             Do("click GemPlusButton");
             Assert.True(Gym.GemPlusPanelGameObject.activeSelf);
             Do("click GemPlusADButton", "wait 4");
@@ -83,7 +73,7 @@ namespace GymGame.Tests
 
         private void LeaveFor(TimeSpan away, int managerLevel = 0)
         {
-            StartAt(2, () =>
+            StartGymAt(2, () =>
             {
                 PlayerPrefs.SetString("OfflineTime", DateTime.Now.Subtract(away).ToBinary().ToString());
                 PlayerPrefs.SetInt("ManagerLevel", managerLevel);

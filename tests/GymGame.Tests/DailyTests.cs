@@ -9,20 +9,10 @@ namespace GymGame.Tests
     /// <summary>Jobs 12-15: daily check-in, lucky wheel, main task and achievements.</summary>
     public class DailyTests : SceneTest
     {
-        private void StartAt(int level, Action seed = null)
-        {
-            NewSave();
-            SkipTutorials();
-            PlayerPrefs.SetInt("TotalLevel1", level);
-            if (seed != null) seed();
-            StartGym();
-            Do("wait 0.5");
-        }
-
         [Fact]
         public void CheckInSeesANewDayFromTheTimeServerAndPaysOnce()
         {
-            StartAt(3, () =>
+            StartGymAt(3, () =>
             {
                 PlayerPrefs.SetInt("DayOfYear", DateTime.Now.AddDays(-2).DayOfYear);
                 PlayerPrefs.SetInt("NewDay", 0);
@@ -43,7 +33,7 @@ namespace GymGame.Tests
         [Fact]
         public void CheckInWeekStartsAgainAfterDaySeven()
         {
-            StartAt(3, () => PlayerPrefs.SetInt("CheckInDay", 7));
+            StartGymAt(3, () => PlayerPrefs.SetInt("CheckInDay", 7));
             Do("click CheckInButtonGameObject");
             Assert.False(CheckIn.Instance.gettedGOs[0].activeSelf);
             Do("click CheckIn/adBtn", "wait 4");
@@ -54,7 +44,7 @@ namespace GymGame.Tests
         [Fact]
         public void WheelGivesOneFreeSpinADayAndMoreThroughAds()
         {
-            StartAt(3);
+            StartGymAt(3);
             // A new save's first day comes from the time server.
             for (int i = 0; i < 50 && PlayerPrefs.GetInt("NewDayForTurnTable") == 0; i++) Do("wait 0.1");
             Do("click TurnTableButtonGameObject", "wait 1", "click FreeButton", "wait 5");
@@ -69,7 +59,7 @@ namespace GymGame.Tests
         [Fact]
         public void MainTaskIsClaimedThenTheNextOneShows()
         {
-            StartAt(6, () => PlayerPrefs.SetInt("TicketLevel1", 6));
+            StartGymAt(6, () => PlayerPrefs.SetInt("TicketLevel1", 6));
             TaskClass first = DBManager.TaskList[0];
             Assert.Equal(Save.GetTaskDescription(first), Gym.MainTaskPanelController.TaskDescriptionText.text);
             Assert.True(Gym.MainTaskPanelController.RedPointGameObject.activeSelf);
@@ -84,7 +74,7 @@ namespace GymGame.Tests
         public void LastTaskPaysOnce()
         {
             TaskClass last = DBManager.TaskList[DBManager.TaskList.Count - 1];
-            StartAt(6, () =>
+            StartGymAt(6, () =>
             {
                 PlayerPrefs.SetInt("TaskProcess1", DBManager.TaskList.Count - 1);
                 PlayerPrefs.SetInt("EquipmentLevel1", last.TaskParam);
@@ -101,7 +91,7 @@ namespace GymGame.Tests
         [Fact]
         public void AchievementsListCompletedFirstAndPayGemsOnce()
         {
-            StartAt(6, () => PlayerPrefs.SetInt("SignInCount", 1));
+            StartGymAt(6, () => PlayerPrefs.SetInt("SignInCount", 1));
             Assert.True(Gym.AchievementRedPointGameObject.activeSelf);
             Do("click AchievementPanelButton");
             Transform content = Gym.AchievementManager.ContentRectTransform;

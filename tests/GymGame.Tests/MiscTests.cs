@@ -10,20 +10,10 @@ namespace GymGame.Tests
     /// <summary>Jobs 18-21 and 23: settings, rating prompt, tutorial at level 6, cheats, analytics and ads.</summary>
     public class MiscTests : SceneTest
     {
-        private void StartAt(int level, Action seed = null)
-        {
-            NewSave();
-            SkipTutorials();
-            PlayerPrefs.SetInt("TotalLevel1", level);
-            if (seed != null) seed();
-            StartGym();
-            Do("wait 0.5");
-        }
-
         [Fact]
         public void SoundAndVibrationSwitchesAreSaved()
         {
-            StartAt(1);
+            StartGymAt(1);
             Do("click OpenSettingPanelButton", "click SoundOnOffButton", "click ShakeOnOffButton");
             Assert.False(Save.IsSoundActive);
             Assert.False(Save.IsShakeActive);
@@ -39,7 +29,7 @@ namespace GymGame.Tests
         [Fact]
         public void LevelSixShowsTheNewGymTutorialThenTheRatingPromptWhoseYesOpensTheStore()
         {
-            StartAt(5, () =>
+            StartGymAt(5, () =>
             {
                 PlayerPrefs.SetInt("ftue_lv6", 0);
                 PlayerPrefs.SetFloat("CurrentTicketCount1", 1000000);
@@ -64,7 +54,7 @@ namespace GymGame.Tests
         [Fact]
         public void CheatPanelOpensOnlyForThePasswordInOrder()
         {
-            StartAt(1);
+            StartGymAt(1);
             Do("click OpenSettingPanelButton");
             foreach (string tap in new[] { "1", "2", "3", "4", "3", "2", "4" }) Do("click PasswordButton" + tap);
             Assert.False(Find<SettingCheat>("SettingPanelGameObject").CheatButtonPanel.activeSelf);
@@ -77,7 +67,7 @@ namespace GymGame.Tests
         [Fact]
         public void DebugKeysGiveGoldAndLevels()
         {
-            StartAt(1);
+            StartGymAt(1);
             Do("key Alpha2", "key Alpha3", "key Alpha4");
             Assert.True(Save.Gold >= 100000000);
             Assert.Equal(2, Save.TotalLevel);
@@ -88,7 +78,7 @@ namespace GymGame.Tests
         public void AnalyticsEventsAndAdsGoThroughTheSdk()
         {
             int logged = LGLogManager.Events.Count, umeng = Umeng.Analytics.Events.Count;
-            StartAt(3);
+            StartGymAt(3);
             Assert.True(TGSDKManager.CouldShowAD(TGSDKManager.GEM_PLUS));
             Assert.Contains("gt_ad_request", LGLogManager.Events.Skip(logged));
             Assert.Contains("gt_ad_send", Umeng.Analytics.Events.Skip(umeng));

@@ -48,6 +48,17 @@ namespace GymGame.Tests
             Engine.Broadcast("OnApplicationPause", false);
         }
 
+        /// <summary>Starts a save at a level of world 1 with the tutorials seen; seed changes it first.</summary>
+        protected void StartGymAt(int level, Action seed = null)
+        {
+            NewSave();
+            SkipTutorials();
+            PlayerPrefs.SetInt("TotalLevel1", level);
+            if (seed != null) seed();
+            StartGym();
+            Do("wait 0.5");
+        }
+
         /// <summary>Saves and quits, then starts the gym again from the same prefs file.</summary>
         protected void Restart()
         {

@@ -8,20 +8,10 @@ namespace GymGame.Tests
     /// <summary>Jobs 16-17: world selection and the swimming pool.</summary>
     public class WorldTests : SceneTest
     {
-        private void StartAt(int level, Action seed = null)
-        {
-            NewSave();
-            SkipTutorials();
-            PlayerPrefs.SetInt("TotalLevel1", level);
-            if (seed != null) seed();
-            StartGym();
-            Do("wait 0.5");
-        }
-
         [Fact]
         public void SwitchingToAnUnlockedWorldSavesTheOldOneAndLoadsTheNew()
         {
-            StartAt(ConstDefine.WorldUnlockLevelOfPrevious[0], () => PlayerPrefs.SetInt("TicketLevel1", 3));
+            StartGymAt(ConstDefine.WorldUnlockLevelOfPrevious[0], () => PlayerPrefs.SetInt("TicketLevel1", 3));
             Do("click OpenWorldSelectionPanelButton");
             Assert.False(Find<WorldSelectionPanelController>("WorldSelectionPanelGameObject").WorldLockGameObjectlist[1].activeSelf);
             Assert.True(Find<WorldSelectionPanelController>("WorldSelectionPanelGameObject").WorldLockGameObjectlist[2].activeSelf);
@@ -40,7 +30,7 @@ namespace GymGame.Tests
         [Fact]
         public void ReturningToAWorldAfterThreeMinutesOffersItsOfflineReward()
         {
-            StartAt(ConstDefine.WorldUnlockLevelOfPrevious[0], () =>
+            StartGymAt(ConstDefine.WorldUnlockLevelOfPrevious[0], () =>
             {
                 PlayerPrefs.SetInt("CurrentWorldIndex", 2);
                 PlayerPrefs.SetString("OffLineTimeTick1", DateTime.Now.AddMinutes(-10).Ticks.ToString());
@@ -53,7 +43,7 @@ namespace GymGame.Tests
         [Fact]
         public void WorldCardCountsTrainingsWhileOpen()
         {
-            StartAt(2);
+            StartGymAt(2);
             Do("click OpenWorldSelectionPanelButton");
             Text count = Find<WorldSelectionPanelController>("WorldSelectionPanelGameObject").WorldCompleteTrainNumberList[0];
             string before = count.text;
@@ -64,7 +54,7 @@ namespace GymGame.Tests
 
         private void StartAtOpenPool()
         {
-            StartAt(4, () =>
+            StartGymAt(4, () =>
             {
                 PlayerPrefs.SetInt("SwimFirstOpen", 0);
                 PlayerPrefs.SetFloat("SwimNextOpenTimeLeft", 0);
@@ -107,7 +97,7 @@ namespace GymGame.Tests
         [Fact]
         public void PoolTimeLeftSurvivesPauseAndRestart()
         {
-            StartAt(4, () => PlayerPrefs.SetInt("SwimFirstOpen", 0));
+            StartGymAt(4, () => PlayerPrefs.SetInt("SwimFirstOpen", 0));
             Do("wait 10", "pause");
             float left = PlayerPrefs.GetFloat("SwimNextOpenTimeLeft");
             Assert.InRange(left, 285f, 295f);
