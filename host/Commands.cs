@@ -47,7 +47,8 @@ namespace GymHost
         /// <summary>Presses the active, interactable Button on the object NAME, as a tap on it would.</summary>
         public static void Click(string name)
         {
-            Button button = SceneKit.FindAll(name).Select(g => g.GetComponent<Button>()).FirstOrDefault(b => b != null && b.gameObject.activeInHierarchy);
+            Button[] active = SceneKit.FindAll(name).Select(g => g.GetComponent<Button>()).Where(b => b != null && b.gameObject.activeInHierarchy).ToArray();
+            Button button = active.FirstOrDefault(b => b.IsInteractable()) ?? active.FirstOrDefault();
             if (button == null)
             {
                 bool hidden = SceneKit.FindAll(name).Any(g => g.GetComponent<Button>() != null);
