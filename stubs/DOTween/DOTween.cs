@@ -14,7 +14,7 @@ namespace DG.Tweening
 {
     public enum Ease { Linear, InSine, OutSine, InQuad, OutQuad, OutCirc, InBack, OutBack, OutBounce }
 
-    public enum LoopType { Restart, Yoyo, Incremental }
+    public enum LoopType { Restart, Incremental }
 
     public enum RotateMode { Fast, FastBeyond360 }
 
@@ -31,7 +31,6 @@ namespace DG.Tweening
         internal bool unscaled;
         internal bool killed;
         internal bool started;
-        internal bool nested;
         internal int completedLoops;
         internal TweenCallback onComplete;
 
@@ -70,13 +69,11 @@ namespace DG.Tweening
             if (onComplete != null) onComplete();
         }
 
-        public void Kill(bool complete = false) { DOTween.KillTween(this, complete); }
         public void Play() { }
     }
 
     public class Tweener : Tween
     {
-        internal Func<float, float> easeFunction;
         internal Action capture;
         internal Action<float> apply;
         internal Action increment;
@@ -124,7 +121,6 @@ namespace DG.Tweening
         {
             if (tween != null)
             {
-                tween.nested = true;
                 DOTween.active.Remove(tween);
                 duration = Math.Max(duration, at + tween.duration);
             }
