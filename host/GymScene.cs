@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -29,6 +30,104 @@ namespace GymHost
             "DoubleBonusCountingDownText", "ADFloatingButton", "DoubleExpEffectGameObject", "SwimUIGroupGameObject",
             "SwimmingPoolRootGameObject", "SwimCameraGameObject", "SwimPriceGivingPopupGameObject", "SwimCelebrationEffectGameObject",
         };
+
+        // What each panel, popup or group holds as its children, as the scene file would: the
+        // buttons, texts and marks (fields of the owner) that its code shows, hides and uses with it.
+        private static readonly (Type Owner, string Panel, string[] Fields)[] PanelChildren =
+        {
+            (typeof(GymSceneManager), "GymUIGroupGameObject", new[]
+            {
+                "LevelUpButton", "LevelUpText", "TicketButton", "TicketLevelText", "TicketGoldCostText", "SpeedButton",
+                "SpeedLevelText", "SpeedGoldCostText", "EquipmentButton", "EquipmentLevelText", "EquipmentGoldCostText",
+                "TicketFlowLightGameObject", "SpeedFlowLightGameObject", "EquipmentFlowLightGameObject",
+                "OpenFitnessPanelButton", "ShopButton", "TurnTableButtonGameObject", "CheckInButtonGameObject",
+                "OpenWorldSelectionPanelButton", "AchievementPanelButton", "MainTaskPanelController", "SwimCountDownGameObject",
+                "SwimOpenTimeCountDownText", "SwimProcessImage", "SwimLockGameObject", "ADDoubleBonusButton",
+                "DoubleBonusCountingDownText", "ADMultiTwoGameObject", "ADDoubleProcessImage", "ADFloatingButton",
+            }),
+            (typeof(GymSceneManager), "ADFloatingButton", new[] { "ADFloatingBonusText" }),
+            (typeof(GymSceneManager), "GemPlusButton", new[] { "GemPlusRedPointGameObject" }),
+            (typeof(GymSceneManager), "ShopButton", new[] { "ShopButtonRedPointGameObject" }),
+            (typeof(GymSceneManager), "CheckInButtonGameObject", new[] { "CheckInRedPointGameObject" }),
+            (typeof(GymSceneManager), "TurnTableButtonGameObject", new[] { "TurnTableRedPointGameObject" }),
+            (typeof(GymSceneManager), "OpenWorldSelectionPanelButton", new[] { "WorldSelectionRedPointGameObject" }),
+            (typeof(GymSceneManager), "AchievementPanelButton", new[] { "AchievementRedPointGameObject" }),
+            (typeof(GymSceneManager), "SwimUIGroupGameObject", new[]
+            {
+                "SwimBackButton", "SwimCenterMessageText", "SwimBottomMessageGameObject", "SwimClickAccFullScreenButton",
+            }),
+            (typeof(GymSceneManager), "LevelUpPanelGameObject", new[]
+            {
+                "LevelUpADButton", "LevelUpCollectButton", "LevelUpGoldText", "LevelUpADDisableTextGameObject",
+                "CloseLevelUpPanelButton", "BackLightGameObject", "LevelUpIncludeADObject", "LevelUpExcludeADObject",
+            }),
+            (typeof(GymSceneManager), "OffLineRewardPopUpGameObject", new[]
+            {
+                "OffLineMulti3Button", "OffLineCollectButton", "OffLineRewardText", "OffLineRewardCloseButton",
+                "OffLineADNotAvailableGameObject", "OffLineBackLightGameObject",
+            }),
+            (typeof(GymSceneManager), "RewardConfirmPanelGameObject", new[]
+            {
+                "RewardPanelTitleText", "RewardDescriptionText", "DoubleGoldCenterGameObject", "DoubleExpCenterGameObject",
+                "DoubleSpeedCenterGameObject", "CloseRewardConfirmPanelButton", "RewardPanelWatchADButton", "RewardPanelCancelButton",
+                "RewardConfirmBackLightGameObject", "RewardPanelIncludeADObject", "RewardPanelExcludeADObject",
+            }),
+            (typeof(GymSceneManager), "GemPlusPanelGameObject", new[]
+            {
+                "GemPlusCloseButton", "GemPlusADNotAvailableText", "GemPlusADButton", "GemPlusFreeCountText",
+                "GemPlusRevoerTimeText", "GemPlusBackLightGameObject",
+            }),
+            (typeof(GymSceneManager), "RatingPanelGameObject", new[] { "RatingPanelCloseButton", "RatingPanelYesButton", "RatingPanelNoButton" }),
+            (typeof(GymSceneManager), "SettingPanelGameObject", new[] { "CloseSettingPanelButton", "SoundOnOffButton", "ShakeOnOffButton" }),
+            (typeof(GymSceneManager), "WorldSelectionPanelGameObject", new[] { "CloseWorldSelectionPanelButton" }),
+            (typeof(GymSceneManager), "ShopPanelGameObject", new[]
+            {
+                "CloseFitnessPanelButton", "ManagerTabButton", "CustomerTabButton", "ClubTabButton",
+            }),
+            (typeof(GymSceneManager), "ClubTabButton", new[] { "ClubRedPointGameObject" }),
+            (typeof(GymSceneManager), "ClubTabGameObject", new[]
+            {
+                "NewComeFrequencyButton", "NewComeFrequencyLevelText", "NewComeFrequencyGoldCostText", "WaitLineCapacityButton",
+                "WaitLineCapacityLevelText", "WaitLineCapacityGoldCostText", "EnergyDrinkButton", "EnergyDrinkLevelText",
+                "EnergyDrinkGoldCostText", "AirConditionButton", "AirConditionLevelText", "AirConditionGoldCostText",
+                "BathRoomButton", "BathRoomLevelText", "BathRoomGoldCostText",
+            }),
+            (typeof(GymSceneManager), "ManagerTabGameObject", new[]
+            {
+                "ManagerDescriptionText", "ManagerButton", "ManagerUnlockOrUpgradeText", "ManagerGemGameObject",
+                "ManagerMultiText", "ManagerMaxLevelGameObject",
+            }),
+            (typeof(GymSceneManager), "SwimPriceGivingPopupGameObject", new[]
+            {
+                "SwimPriceGivingDescriptionText", "CurrentRankImage", "NextRankImage", "EmptyStarGameObjectList",
+                "StarGameObjectList", "CurrentRankText", "NextRankText", "MaxRankStarText", "SwimRankFrameOutLineGameObjectList",
+                "SwimPlayerNameList", "SwimRankStarGameObjectList", "SwimRankStarChangeGameObjectList", "SwimRankGemChangeTextList",
+                "SwimRankGemGameObjectList", "SwimPriceGivingCloseButton", "SwimPriceGivingADButton", "SwimPriceGivingADNotAvailableText",
+            }),
+            (typeof(SettingCheat), "CheatButtonPanel", new[]
+            {
+                "CheatGemButton", "CheatGoldButton", "CheatTotalLevelButton", "CheatPriceButton", "CheatSpeedButton",
+                "CheatEquipmentButton", "CheatWaitLineButton", "CheatNewComeFrequencyButton", "CheatEnergyDrinkButton",
+                "CheatAirConditionerButton", "CheatBathRoomButton", "CheatManagerButton", "CheatDoubleGoldButton",
+                "CheatDoubleSpeedButton", "CheatDoubleExpButton", "CheatClearAllDouble",
+            }),
+            (typeof(CheckIn), "checkInPop", new[] { "gettedGOs", "claimBtn", "adBtn", "tomorrow", "content", "rewardText", "ADNotAvailableText" }),
+            (typeof(TurnTable), "turntableGO", new[]
+            {
+                "turntable", "fg", "adBtn", "starBtn", "backBtn", "freeCountText", "starText", "ADNotAvailableText",
+                "remainTimeText", "bounds", "RewardTextList", "FreeButtonGameObject",
+            }),
+            (typeof(CustomerTabController), "CurrentLevelProfitGameObject", new[] { "CurrentLevelGoldProfitText", "CurrentLevelExpProfitText" }),
+            (typeof(CustomerTabController), "NextLevelProfitGameObject", new[] { "NextLevelGoldProfitText", "NextLevelExpProfitText" }),
+        };
+
+        /// <summary>The objects that a field of the owner holds: one, or each of an array's.</summary>
+        private static IEnumerable<GameObject> Objects(Component owner, string field)
+        {
+            object value = owner.GetType().GetField(field).GetValue(owner);
+            foreach (object item in value as Array ?? new[] { value })
+                yield return item as GameObject ?? ((Component)item).gameObject;
+        }
 
         private static int Length(string field)
         {
@@ -112,13 +211,16 @@ namespace GymHost
                 turnTable.FreeButtonGameObject = Obj("FreeButtonGameObject", turnTable);
                 turnTable.FreeButton = MakeButton("FreeButton", turnTable.FreeButtonGameObject.transform);
                 Fill(filled, Length);
+                foreach (var (owner, panel, fields) in PanelChildren)
+                {
+                    Component component = filled.First(c => c.GetType() == owner);
+                    Transform parent = Objects(component, panel).Single().transform;
+                    foreach (string field in fields)
+                        foreach (GameObject child in Objects(component, field)) child.transform.SetParent(parent, false);
+                }
                 foreach (GameObject mark in checkIn.gettedGOs) mark.SetActive(false);
                 // The popups, offers and the pool that the code opens are hidden in the scene.
-                foreach (string hidden in HiddenAtLoad)
-                {
-                    object value = typeof(GymSceneManager).GetField(hidden).GetValue(gym);
-                    (value as GameObject ?? ((Component)value).gameObject).SetActive(false);
-                }
+                foreach (string hidden in HiddenAtLoad) Objects(gym, hidden).Single().SetActive(false);
 
                 // The clicks the Inspector wires to CheckIn and TurnTable.
                 Wire(gym.CheckInButtonGameObject, checkIn.OnOpenBtn);

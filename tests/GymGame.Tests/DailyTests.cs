@@ -26,7 +26,7 @@ namespace GymGame.Tests
             Do("click CheckInButtonGameObject", "click claimBtn", "wait 3");
             Assert.Equal(ConstDefine.SignInGemReward[0], Save.Gem);
             Assert.True(CheckIn.Instance.tomorrow.activeSelf);
-            Do("click CheckIn/closeBtn", "click CheckInButtonGameObject", "click claimBtn");
+            Do("click closeBtn", "click CheckInButtonGameObject", "click claimBtn");
             Assert.Equal(1, PlayerPrefs.GetInt("CheckInDay"));
         }
 
@@ -36,7 +36,7 @@ namespace GymGame.Tests
             StartGymAt(3, () => PlayerPrefs.SetInt("CheckInDay", 7));
             Do("click CheckInButtonGameObject");
             Assert.False(CheckIn.Instance.gettedGOs[0].activeSelf);
-            Do("click CheckIn/adBtn", "wait 4");
+            Do("click checkInPop/adBtn", "wait 4");
             Assert.Equal(1, PlayerPrefs.GetInt("CheckInDay"));
             Assert.Equal(2 * ConstDefine.SignInGemReward[0], Save.Gem);
         }
@@ -52,7 +52,7 @@ namespace GymGame.Tests
             Assert.True(Save.Gold > 0 || Save.Gem > 0);
             Do("click FreeButton");
             Assert.False(TurnTable.Instance.FreeButtonGameObject.activeSelf);
-            Do("click TurnTable/adBtn", "wait 6");
+            Do("click turntableGO/adBtn", "wait 6");
             Assert.Equal(2, PlayerPrefs.GetInt("LuckyWheelCount"));
         }
 

@@ -29,6 +29,9 @@ namespace GymGame.Tests
             Assert.False(Gym.LevelUpPanelGameObject.activeSelf);
             Assert.Equal(2, Save.TotalLevel);
             Assert.InRange(Save.Gold, bonus, bonus + 150);
+            // The closed panel's button is hidden with it.
+            Do("click LevelUpCollectButton");
+            Assert.Equal(2, Save.TotalLevel);
         }
 
         [Fact]
@@ -116,12 +119,12 @@ namespace GymGame.Tests
         public void FacilitiesWaitForTheirUnlockLevel()
         {
             StartWith(gold: 1e9f, level: 4);
-            Do("click EnergyDrinkButton", "click AirConditionButton", "click BathRoomButton");
+            Do("click ShopButton", "click EnergyDrinkButton", "click AirConditionButton", "click BathRoomButton");
             Assert.Equal(0, Save.EnergyDrinkLevel + Save.AirConditionLevel + Save.BathRoomLevel);
             Engine.Reset();
             System.IO.File.Delete(PrefsPath);
             StartWith(gold: 1e9f, level: 5);
-            Do("click EnergyDrinkButton", "click AirConditionButton", "click BathRoomButton");
+            Do("click ShopButton", "click EnergyDrinkButton", "click AirConditionButton", "click BathRoomButton");
             Assert.Equal(1, Save.EnergyDrinkLevel);
             Assert.Equal(1, Save.AirConditionLevel);
             Assert.Equal(1, Save.BathRoomLevel);
@@ -131,7 +134,7 @@ namespace GymGame.Tests
         [Fact]
         public void ManagerIsHiredAndUpgradedWithGems()
         {
-            StartWith(gems: 100000);
+            StartWith(gems: 100000, level: 3);
             int hire = ConstDefine.ManagerUpgradeGemCostList[0], upgrade = ConstDefine.ManagerUpgradeGemCostList[1];
             Do("click ShopButton", "click ManagerTabButton", "click ManagerButton");
             Assert.Equal(1, Save.ManagerLevel);
