@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using System.Linq;
+using ByteDance.Union;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -15,6 +16,17 @@ namespace GymHost
         {
             string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
             if (words.Length == 0) return true;
+            if (words.Length < (words[0] == "tap" || words[0] == "drag" ? 3 : words[0] == "click" || words[0] == "key" || words[0] == "wait" ? 2 : 1))
+            {
+                Console.WriteLine("missing argument: " + line);
+                return true;
+            }
+            // A shown ad covers the screen until it closes: the hand reaches nothing under it.
+            if (LGRewardVideoAd.Playing && (words[0] == "click" || words[0] == "tap" || words[0] == "drag" || words[0] == "key"))
+            {
+                Console.WriteLine("an ad is playing");
+                return true;
+            }
             try
             {
                 switch (words[0])
@@ -30,10 +42,6 @@ namespace GymHost
                     case "quit": Quit(); return false;
                     default: Console.WriteLine("unknown command: " + words[0]); break;
                 }
-            }
-            catch (IndexOutOfRangeException)
-            {
-                Console.WriteLine("missing argument: " + line);
             }
             catch (Exception e) when (e is CommandException || e is FormatException || e is ArgumentException)
             {
@@ -56,7 +64,9 @@ namespace GymHost
             }
             if (!button.IsInteractable()) throw new CommandException("button is not interactable: " + name);
             Input.Press(button.transform.position, true);
-            button.onClick.Invoke();
+            // As in Unity, an exception in a click handler is logged and the game goes on.
+            try { button.onClick.Invoke(); }
+            catch (Exception e) { Debug.LogException(e); }
             Engine.Step(1f / 30f);
         }
 

@@ -45,6 +45,12 @@ namespace ByteDance.Union
     {
         /// <summary>How long a shown ad plays, in unscaled seconds.</summary>
         public const float PlaySeconds = 1f;
+        private static int playing;
+
+        static LGRewardVideoAd() { Engine.Resetting += () => playing = 0; }
+
+        /// <summary>Stand-in member: whether a shown ad covers the screen (from its show until its close).</summary>
+        public static bool Playing { get { return playing > 0; } }
         private readonly LGRewardVideoAdDTO dto;
         private ILGRewardAdInteractionCallback callback;
 
@@ -56,9 +62,11 @@ namespace ByteDance.Union
         {
             ILGRewardAdInteractionCallback shown = callback;
             Debug.Log("[ad] show reward video " + dto.codeID);
+            playing++;
             Engine.After(0, () => shown.OnAdShow());
             Engine.After(PlaySeconds, () =>
             {
+                playing--;
                 shown.OnVideoComplete();
                 shown.OnRewardVerify(true, dto.rewardAmount, dto.rewardName);
                 shown.OnAdClose();

@@ -66,7 +66,7 @@ namespace DG.Tweening
         {
             if (!started) { started = true; Startup(); }
             Goto(elapsed, duration);
-            if (onComplete != null) onComplete();
+            DOTween.Call(onComplete);
         }
 
         public void Play() { }
@@ -99,14 +99,14 @@ namespace DG.Tweening
                 if (killed) return;
                 if (item.callback != null)
                 {
-                    if ((item.at > before || (before == 0 && item.at == 0)) && item.at <= to) item.callback();
+                    if ((item.at > before || (before == 0 && item.at == 0)) && item.at <= to) DOTween.Call(item.callback);
                 }
                 else if (item.at <= to && item.at + item.tween.duration >= before)
                 {
                     if (!item.tween.started) { item.tween.started = true; item.tween.Startup(); }
                     float local = Mathf.Clamp(to - item.at, 0, item.tween.duration);
                     item.tween.Goto(0, local);
-                    if (local >= item.tween.duration && item.tween.onComplete != null && item.at + item.tween.duration > before) item.tween.onComplete();
+                    if (local >= item.tween.duration && item.tween.onComplete != null && item.at + item.tween.duration > before) DOTween.Call(item.tween.onComplete);
                 }
             }
         }
@@ -185,9 +185,17 @@ namespace DG.Tweening
                 {
                     t.killed = true;
                     active.Remove(t);
-                    if (t.onComplete != null) t.onComplete();
+                    Call(t.onComplete);
                 }
             }
+        }
+
+        /// <summary>Calls a tween's callback; an exception it throws is logged and play goes on.</summary>
+        internal static void Call(TweenCallback callback)
+        {
+            if (callback == null) return;
+            try { callback(); }
+            catch (Exception e) { Debug.LogException(e); }
         }
 
         internal static float Evaluate(Ease ease, float t)

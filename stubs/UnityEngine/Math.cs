@@ -191,7 +191,7 @@ namespace UnityEngine
         private static System.Random rng = new System.Random();
         internal static void Reset() { rng = new System.Random(); }
         public static float value { get { return (float)rng.NextDouble(); } }
-        public static int Range(int min, int max) { return max <= min ? min : rng.Next(min, max); }
+        public static int Range(int min, int max) { return max == min ? min : max < min ? min - rng.Next(min - max) : rng.Next(min, max); }
         public static float Range(float min, float max) { return min + (float)rng.NextDouble() * (max - min); }
 
         public static Vector2 insideUnitCircle

@@ -67,7 +67,8 @@ namespace GymGame.Tests
             StartGymAt(3);
             Do("click GemPlusButton");
             Assert.True(Gym.GemPlusPanelGameObject.activeSelf);
-            Do("click GemPlusADButton", "wait 4");
+            // The ad covers the screen while it plays: a second press reaches nothing.
+            Do("click GemPlusADButton", "click GemPlusADButton", "wait 4");
             Assert.Equal(ConstDefine.EachADGemReward, Save.Gem);
         }
 
