@@ -138,8 +138,8 @@ public class CustomerTabController : MonoBehaviour
                     // since the panel was drawn.
                     if(GymSceneManager.Instance.saveData.Gem >= gemCost)
                     {
-                        GymSceneManager.Instance.CostGem(gemCost);
                         GymSceneManager.Instance.saveData.SetCustomerLevel(currentCustomerIndex, GymSceneManager.Instance.saveData.GetCustomerLevel(currentCustomerIndex) + 1);
+                        GymSceneManager.Instance.CostGem(gemCost);
                         GymSceneManager.Instance.UpdateMainTaskAndAchievementStatus();
                         // The event value packs customer and level together, as index × 1000 +
                         // level. For example, customer 7 at level 3 gives 7003.

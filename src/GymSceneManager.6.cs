@@ -23,6 +23,7 @@ public partial class GymSceneManager : MonoBehaviour
 
 		swimCustomerList.Clear();
 		swimWatchCustomerList.Clear();
+		swimReward = 0;
 
 		//random select player lane
 		swimPlayerIndex = Random.Range(0, 4);

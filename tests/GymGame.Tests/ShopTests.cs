@@ -157,6 +157,9 @@ namespace GymGame.Tests
             float before = model.rotation.eulerAngles.y;
             Do("drag CustomerImage 100");
             Assert.NotEqual(before, model.rotation.eulerAngles.y, 0);
+            Restart();
+            Assert.Equal(1, Save.GetCustomerLevel(4));
+            Assert.Equal(100000 - ConstDefine.CustomerTable[4].UnlockGem, Save.Gem);
         }
     }
 }

@@ -92,6 +92,11 @@ namespace GymGame.Tests
             Do("click SwimPriceGivingADButton", "wait 5");
             Assert.Equal(1, PlayerPrefs.GetInt("SwimWinCount"));
             Assert.Equal(3 * ConstDefine.SwimRewardGemList[0] * ConstDefine.SwimRankGemRewardRate[0], Save.Gem);
+            // A race left early pays nothing, not the last race's reward again.
+            int gems = Save.Gem;
+            Do("wait 300", "click SwimCountDownGameObject", "wait 5", "click SwimBackButton", "wait 3");
+            Assert.True(Gym.GymUIGroupGameObject.activeSelf);
+            Assert.Equal(gems, Save.Gem);
         }
 
         [Fact]
