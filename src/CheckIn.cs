@@ -88,9 +88,10 @@ public class CheckIn : MonoBehaviour
             PlayerPrefs.SetInt("CheckInDay", 0);
             days = 0;
         }
-        for (int i = 0; i < days; i++)
+        // Days past the count are cleared, so a new week shows none of the last one's marks.
+        for (int i = 0; i < gettedGOs.Length; i++)
         {
-            gettedGOs[i].SetActive(true);
+            gettedGOs[i].SetActive(i < days);
         }
 
         // Once today is claimed, the ad state does not matter and the retry loops below are never
@@ -232,13 +233,14 @@ public class CheckIn : MonoBehaviour
         if (webRequest.error == null)
         {
             string txt = webRequest.downloadHandler.text;
+            webRequest.Dispose();
             int day = PlayerPrefs.GetInt("DayOfYear", 0);
             // Takes the first 10 characters after the first '=' as whole seconds since 1970;
             // appending seven zeros turns seconds into 100-ns ticks. For example, "1700000000"
             // becomes 17000000000000000 ticks, which is 1,700,000,000 seconds.
             string data = txt.Split('=')[1].Substring(0, 10);
 
-            System.DateTime origin = System.TimeZoneInfo.ConvertTime(new System.DateTime(1970, 1, 1), System.TimeZoneInfo.Local);
+            System.DateTime origin = System.TimeZoneInfo.ConvertTime(new System.DateTime(1970, 1, 1, 0, 0, 0, System.DateTimeKind.Utc), System.TimeZoneInfo.Local);
             long lTime = long.Parse(data + "0000000");
             System.TimeSpan toNow = new System.TimeSpan(lTime);
             // The -4 hour shift moves the day boundary, so a new day starts four hours after
@@ -257,6 +259,7 @@ public class CheckIn : MonoBehaviour
         }
         else
         {
+            webRequest.Dispose();
             // On a request error, retries every 5 real-time seconds without limit until one
             // succeeds.
             yield return new WaitForSecondsRealtime(5);

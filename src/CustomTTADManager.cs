@@ -58,10 +58,13 @@ public class CustomTTADManager : MyMonoSingletons<CustomTTADManager>
             if (RewardNoFinish != null)
                 RewardNoFinish();
         }
+        // Settled: the next ad must play to its end again before it pays.
+        AdComplete = false;
         if (rewardAd != null)
         {
             rewardAd.Dispose();
             rewardAd = null;
+            couldShow = false;
         }
         // A new ad is requested after each close, so one should be ready for the next show.
         LoadRewardVideo();
@@ -118,8 +121,9 @@ public class CustomTTADManager : MyMonoSingletons<CustomTTADManager>
         {
             SpecificCounter.adCode = "";
             customTTADManager.rewardAd = ad;
-            // A loaded ad marks couldShow. Nothing here clears it once the ad is used.
+            // A loaded ad marks couldShow; ExRewardFinish clears it once the ad is used.
             MyMonoSingletons<CustomTTADManager>.Instance.NotifyAdLoaded();
+            MyMonoSingletons<CustomTTADManager>.Instance.loadedNumber = 0;
             CounterManager.SendEvent(CounterEventType.ADSend, 0);//双倍领取广告-填充数
         }
     }

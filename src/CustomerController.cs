@@ -666,6 +666,8 @@ public class CustomerController : MonoBehaviour
                 trainOffsetPosition = new Vector3(-1.35f, 0f, 0f);
                 transform.rotation = Quaternion.LookRotation(new Vector3(1, 0, 0));
                 var equipmentOnBodySequence1 = DOTween.Sequence();
+                // Targeted at this customer, so OnDestroy can stop it before the wheel appears.
+                equipmentOnBodySequence1.SetTarget(this);
                 equipmentOnBodySequence1.AppendInterval(0.4f / baseGymSpeedRate);
                 equipmentOnBodySequence1.AppendCallback(() =>
                 {
@@ -772,9 +774,10 @@ public class CustomerController : MonoBehaviour
 
     public void RunToTerminalInstant()
     {
-        // Moves the customer to the end of the path without changing the target index or status.
-        // The arrival check in Update then ends the path on the next frame.
+        // Moves the customer to the end of the path and targets its last point, without changing
+        // the status. The arrival check in Update then ends the path on the next frame.
         RootTransform.localPosition = currentPathPointList[currentPathPointList.Count - 1];
+        currentPathTargetIndex = currentPathPointList.Count - 1;
     }
 
     /// <summary>
@@ -822,6 +825,7 @@ public class CustomerController : MonoBehaviour
 
     public void OnDestroy()
     {
+        DOTween.Kill(this, false);
         if (currentCustomerStatus == CustomerStatus.Train && equipmentType == EquipmentType.AbWheel && equipmentOnBodyGameObject)
         {
             //防止提前结束的情况，健腹轮会在开始训练后延迟0.4s生成，如果提前结束，器械便不会销毁

@@ -154,7 +154,8 @@ public class CustomerSwimController : MonoBehaviour
             // The AI time is random between 16 and 20 s, and each SwimDifficultyLevel cuts it by
             // 5%. At level 2, 18 s becomes about 16.2 s.
             swimTime = aiSpeedRate * 18f * Mathf.Pow(0.95f, PlayerPrefs.GetInt("SwimDifficultyLevel", 0));
-            animator.SetFloat(swimSpeedStr, aiSpeedRate);
+            // A higher rate is a longer race, so the stroke plays slower.
+            animator.SetFloat(swimSpeedStr, 1 / aiSpeedRate);
         }
         isSwimmingUp = true;
         speed = dist / swimTime;

@@ -92,6 +92,7 @@ public class FTUEMaskPanelController : MonoBehaviour
 
     public void HideMask()
     {
+        DOTween.Kill(this.gameObject);
         this.gameObject.SetActive(false);
         Time.timeScale = 1;
     }
@@ -213,9 +214,9 @@ public class FTUEMaskPanelController : MonoBehaviour
                 ClickFingerRectTransform.rotation = Quaternion.Euler(0,0,135);
                 ClickAccCircleGameObject.SetActive(true);
                 ClickAccCircleGameObject.transform.localScale = Vector3.one * 0.8f;
-                // This pulse has no target, so the Kill calls above never stop it, and calling
-                // this case again adds another loop.
+                // Tagged with the gameObject, so the next step or HideMask stops this pulse.
                 var lSequence4 = DOTween.Sequence();
+                lSequence4.SetTarget(this.gameObject);
                 lSequence4.Append(ClickAccCircleGameObject.transform.DOScale(1.2f, 0.2f));
                 lSequence4.Append(ClickAccCircleGameObject.transform.DOScale(0.8f, 0.2f));
                 lSequence4.SetUpdate(true);

@@ -11,8 +11,8 @@ public partial class GymSceneManager : MonoBehaviour
         swimHouseMaterial = null;
         if (currentSceneGameObject.GetComponent<WorldPartController>() && currentSceneGameObject.GetComponent<WorldPartController>().SwimHouseRenderer)
         {
-            currentSceneGameObject.GetComponent<WorldPartController>().SwimHouseRenderer.materials[0] = Instantiate(currentSceneGameObject.GetComponent<WorldPartController>().SwimHouseRenderer.materials[0]);
-            swimHouseMaterial = currentSceneGameObject.GetComponent<WorldPartController>().SwimHouseRenderer.materials[0];
+            swimHouseMaterial = Instantiate(currentSceneGameObject.GetComponent<WorldPartController>().SwimHouseRenderer.sharedMaterial);
+            currentSceneGameObject.GetComponent<WorldPartController>().SwimHouseRenderer.material = swimHouseMaterial;
         }
         // Each part holds six more pieces than the one before: part 0 gets 6 pieces and part 3
         // gets 24.

@@ -800,6 +800,9 @@ public partial class GymSceneManager : MonoBehaviour
         newComeCustomerAccumulate += Time.deltaTime;
         if (newComeCustomerAccumulate >= newComeCustomerRandom)
         {
+            // Subtracting the gap just reached, instead of resetting to zero, carries the overshoot
+            // into the next interval.
+            newComeCustomerAccumulate -= newComeCustomerRandom;
             // The new gap is newComeCustomerGap scaled by a random factor between 0.7 and 1.3.
             // With a gap of 10 seconds, the next arrival comes after 7 to 13 seconds, or 3.5 to
             // 6.5 seconds while speed is doubled.
@@ -808,10 +811,6 @@ public partial class GymSceneManager : MonoBehaviour
             {
                 newComeCustomerRandom /= 2;
             }
-            // Subtracting the new gap, instead of resetting to zero, carries the overshoot into
-            // the next interval. Note that the subtraction uses the freshly rolled gap, not the
-            // one that was just reached.
-            newComeCustomerAccumulate -= newComeCustomerRandom;
             // The timer keeps advancing even when the queue is full. That arrival is simply
             // skipped, and the door plate is still refreshed.
             if (queueCustomerList.Count < queueCustomerCapacity)

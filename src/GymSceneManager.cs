@@ -717,10 +717,8 @@ public partial class GymSceneManager : MonoBehaviour
         currentEquipmentGameObject.name = pEquipmentIndex.ToString();
 
         // Visibility is copied from the old object before it is destroyed, so an equipment slot
-        // hidden through HideEquipmentByIndex stays hidden after the upgrade. activeInHierarchy
-        // also counts inactive parents, so a slot under a hidden parent comes back inactive
-        // itself.
-        currentEquipmentGameObject.SetActive(equipmentGameObjectList[pEquipmentIndex].activeInHierarchy);
+        // hidden through HideEquipmentByIndex stays hidden after the upgrade.
+        currentEquipmentGameObject.SetActive(equipmentGameObjectList[pEquipmentIndex].activeSelf);
         // Destroy only takes effect at the end of the frame, so the old object can still be read
         // above for its parent, position, rotation and active state. The list entry has to be
         // overwritten right after this, or it would point at a destroyed object.

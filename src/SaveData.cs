@@ -177,13 +177,14 @@ public class SaveData
         }
 
         // A missing "CustomerLevel1" marks a save made before customers existed. Customers get
-        // their starting levels and the manager starts at level 0.
+        // their starting levels and the manager starts at level 0. Such a save stored each
+        // world's ticket count as a whole number; it is kept as a float (a float stays as it is).
         if (!PlayerPrefs.HasKey("CustomerLevel1"))
         {
             InitialCustomer();
             for (int i = 1; i <= 4; i++)
             {
-                PlayerPrefs.SetFloat("CurrentTicketCount" + i, PlayerPrefs.GetFloat("CurrentTicketCount" + i));
+                PlayerPrefs.SetFloat("CurrentTicketCount" + i, PlayerPrefs.GetFloat("CurrentTicketCount" + i, PlayerPrefs.GetInt("CurrentTicketCount" + i)));
             }
             
             PlayerPrefs.SetInt("ManagerLevel", 0);
@@ -621,23 +622,23 @@ public class SaveData
                 // and the level is the value % 1000.
                 return GetCustomerLevel(pTaskClass.TaskParam / 1000) >= pTaskClass.TaskParam % 1000;
             case TaskType.Upgrade_Sum_TotalLevel:
-                return GetSumTotalLevel() > pTaskClass.TaskParam;
+                return GetSumTotalLevel() >= pTaskClass.TaskParam;
             case TaskType.Upgrade_Sum_AirCondition:
-                return GetSumAirConditionLevel() > pTaskClass.TaskParam;
+                return GetSumAirConditionLevel() >= pTaskClass.TaskParam;
             case TaskType.Upgrade_Sum_Ticket:
-                return GetSumTicketLevel() > pTaskClass.TaskParam;
+                return GetSumTicketLevel() >= pTaskClass.TaskParam;
             case TaskType.Upgrade_Sum_Speed:
-                return GetSumSpeedLevel() > pTaskClass.TaskParam;
+                return GetSumSpeedLevel() >= pTaskClass.TaskParam;
             case TaskType.Upgrade_Sum_Equipment:
-                return GetSumEquipmentLevel() > pTaskClass.TaskParam;
+                return GetSumEquipmentLevel() >= pTaskClass.TaskParam;
             case TaskType.Upgrade_Sum_WaitLine:
-                return GetSumWaitLineLevel() > pTaskClass.TaskParam;
+                return GetSumWaitLineLevel() >= pTaskClass.TaskParam;
             case TaskType.Upgrade_Sum_NewCome:
-                return GetSumNewComeLevel() > pTaskClass.TaskParam;
+                return GetSumNewComeLevel() >= pTaskClass.TaskParam;
             case TaskType.Upgrade_Sum_EnergyDrink:
-                return GetSumEnergyDrinkLevel() > pTaskClass.TaskParam;
+                return GetSumEnergyDrinkLevel() >= pTaskClass.TaskParam;
             case TaskType.Upgrade_Sum_BathRoom:
-                return GetSumBathRoomLevel() > pTaskClass.TaskParam;
+                return GetSumBathRoomLevel() >= pTaskClass.TaskParam;
             case TaskType.CompleteSwimMatch:
                 return PlayerPrefs.GetInt("SwimMatchCount", 0) >= pTaskClass.TaskParam;
             case TaskType.WinSwimMatch:

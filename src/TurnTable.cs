@@ -97,7 +97,7 @@ public class TurnTable : MonoBehaviour
             ADNotAvailableText.gameObject.SetActive(false);
         }
 
-        FreeButtonGameObject.SetActive(PlayerPrefs.GetInt("NewDayForTurnTable") == 1);
+        FreeButtonGameObject.SetActive(PlayerPrefs.GetInt("NewDayForTurnTable", 1) == 1);
 
         //设置奖励显示的文本
         RewardListNumbers.Clear();
@@ -223,7 +223,7 @@ public class TurnTable : MonoBehaviour
 
         // SetUpdate(true) runs the spin on unscaled time, so it still turns while Time.timeScale
         // is 0.
-        fg.DOLocalRotate(new Vector3(0, 0, GetReward()), 3, RotateMode.Fast).SetUpdate(true).SetEase(Ease.OutCirc).OnComplete(() =>
+        fg.DOLocalRotate(new Vector3(0, 0, GetReward()), 3, RotateMode.FastBeyond360).SetUpdate(true).SetEase(Ease.OutCirc).OnComplete(() =>
         {
             //增加积分
             if (TurnReward != null)
@@ -237,7 +237,7 @@ public class TurnTable : MonoBehaviour
             FreeButton.interactable = true;
 
             // Any spin that finishes while the daily flag is 1 uses up the free spin.
-            if (PlayerPrefs.GetInt("NewDayForTurnTable") == 1)
+            if (PlayerPrefs.GetInt("NewDayForTurnTable", 1) == 1)
             {
                 //意思是对免费抽奖次数进行扣除
                 FreeButtonGameObject.SetActive(false);

@@ -3,13 +3,15 @@ using UnityEngine;
 
 public class World5SpaceShipAnimation : MonoBehaviour
 {
+    private Vector3 originPos;
+
     /// <summary>
     /// Loops between 1.2 and 3.0 units above the position the object had when enabled, 1 s each
     /// way.
     /// </summary>
     private void OnEnable()
     {
-        Vector3 originPos = this.transform.position;
+        originPos = this.transform.position;
         // Snaps to the loop's lower end first so the first leg starts from the loop's own start
         // point.
         this.transform.position = originPos + new Vector3(0,1.2f,0);
@@ -24,5 +26,7 @@ public class World5SpaceShipAnimation : MonoBehaviour
     private void OnDisable()
     {
         DOTween.Kill(gameObject);
+        // Back to the origin, so the next enable starts from it and not from the raised position.
+        this.transform.position = originPos;
     }
 }

@@ -135,6 +135,8 @@ namespace UnityEngine
             set { ownMaterials[0] = value; }
         }
 
+        public Material sharedMaterial { get { return ownMaterials[0]; } }
+
         public Material[] materials
         {
             get { return ownMaterials; }

@@ -36,5 +36,8 @@ namespace UnityEngine.Networking
                 catch (Exception e) { error = e.Message; }
             }));
         }
+
+        // The shared HttpClient holds nothing for one request.
+        public void Dispose() { }
     }
 }

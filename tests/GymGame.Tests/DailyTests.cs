@@ -44,10 +44,22 @@ namespace GymGame.Tests
         [Fact]
         public void WheelGivesOneFreeSpinADayAndMoreThroughAds()
         {
-            StartGymAt(3);
-            // A new save's first day comes from the time server.
-            for (int i = 0; i < 50 && PlayerPrefs.GetInt("NewDayForTurnTable") == 0; i++) Do("wait 0.1");
-            Do("click TurnTableButtonGameObject", "wait 1", "click FreeButton", "wait 5");
+            NewSave();
+            SkipTutorials();
+            PlayerPrefs.SetInt("TotalLevel1", 3);
+            StartGym();
+            // The first day's free spin is there before the time server has answered.
+            Do("click TurnTableButtonGameObject", "wait 1", "click FreeButton");
+            // After its first frame the wheel still turns more than three times before it stops.
+            float turned = 0, last = TurnTable.Instance.fg.localRotation.eulerAngles.z;
+            for (int i = 0; i < 1500; i++)
+            {
+                Engine.Step(1f / 300f);
+                float z = TurnTable.Instance.fg.localRotation.eulerAngles.z;
+                turned += (last - z + 540) % 360 - 180;
+                last = z;
+            }
+            Assert.True(turned > 3 * 360, "turned " + turned);
             Assert.Equal(1, PlayerPrefs.GetInt("LuckyWheelCount"));
             Assert.True(Save.Gold > 0 || Save.Gem > 0);
             Do("click FreeButton");

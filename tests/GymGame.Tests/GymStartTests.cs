@@ -1,4 +1,6 @@
+using System.IO;
 using System.Linq;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -77,6 +79,24 @@ namespace GymGame.Tests
             Assert.Equal(2, Save.TicketLevel);
             Assert.Equal(gold, Save.Gold);
             Assert.Equal("Lv.2", Find<Text>("TicketLevelText").text);
+        }
+
+        [Fact]
+        public void ASaveFromBeforeCustomersKeepsItsTickets()
+        {
+            NewSave();
+            SkipTutorials();
+            // Such a save held no customer levels and kept the ticket count as a whole number.
+            PlayerPrefs.SetInt("CurrentTicketCount1", 7);
+            PlayerPrefs.Save();
+            JObject old = JObject.Parse(File.ReadAllText(PrefsPath));
+            foreach (string key in old.Properties().Select(p => p.Name).Where(k => k.StartsWith("CustomerLevel")).ToList()) old.Remove(key);
+            File.WriteAllText(PrefsPath, old.ToString());
+            Engine.Reset();
+            PlayerPrefs.FilePath = PrefsPath;
+            StartGym();
+            Assert.True(Save.CurrentTicketCount >= 7);
+            Assert.Equal(1, Save.GetCustomerLevel(1));
         }
 
         private static string LocalizationText(string term) { return I2.Loc.LocalizationManager.GetTranslation(term); }
