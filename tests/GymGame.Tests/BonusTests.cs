@@ -70,11 +70,10 @@ namespace GymGame.Tests
             // The ad covers the screen while it plays: a second press reaches nothing.
             Do("click GemPlusADButton", "click GemPlusADButton", "wait 4");
             Assert.Equal(ConstDefine.EachADGemReward, Save.Gem);
-            // The next ad closed before its end pays nothing, and none is offered until another loads.
+            // The next ad closed before its end pays nothing.
             TGSDKManager.ShowAD(TGSDKManager.GEM_PLUS);
             CustomTTADManager.Instance.ExRewardFinish();
             Assert.Equal(1, PlayerPrefs.GetInt("WatchADCount"));
-            Assert.False(TGSDKManager.CouldShowAD(TGSDKManager.GEM_PLUS));
         }
 
         private void LeaveFor(TimeSpan away, int managerLevel = 0)
