@@ -102,7 +102,7 @@ public class CheckIn : MonoBehaviour
             return;
         }
 
-        if (TGSDKManager.CouldShowAD("DoubleSignIn"))
+        if (TGSDKManager.CouldShowAD(TGSDKManager.DOUBLE_SIGNIN))
         {
             ADNotAvailableText.gameObject.SetActive(false);
             adBtn.interactable = true;
@@ -117,7 +117,7 @@ public class CheckIn : MonoBehaviour
             DOTween.Kill(adBtn, false);
             Sequence s = DOTween.Sequence().AppendInterval(1).AppendCallback(() =>
             {
-                if (TGSDKManager.CouldShowAD("DoubleSignIn"))
+                if (TGSDKManager.CouldShowAD(TGSDKManager.DOUBLE_SIGNIN))
                 {
                     ADNotAvailableText.gameObject.SetActive(false);
                     adBtn.interactable = true;
@@ -183,7 +183,7 @@ public class CheckIn : MonoBehaviour
         if (CheckAdCouldShow())
         {
             CounterManager.SendEvent(CounterEventType.ADButtonClick_DoubleSign);
-            TGSDKManager.ShowAD("DoubleSignIn");
+            TGSDKManager.ShowAD(TGSDKManager.DOUBLE_SIGNIN);
         }
     }
     /// <summary>

@@ -120,7 +120,7 @@ public partial class GymSceneManager : MonoBehaviour
     void ShowSwimRaceResult()
     {
         SwimPriceGivingPopupGameObject.SetActive(true);
-        if (TGSDKManager.CouldShowAD("SwimMulti3"))
+        if (TGSDKManager.CouldShowAD(TGSDKManager.SWIM_MULTI3))
         {
             SwimPriceGivingADNotAvailableText.gameObject.SetActive(false);
             SwimPriceGivingADButton.interactable = true;
@@ -140,7 +140,7 @@ public partial class GymSceneManager : MonoBehaviour
             s.AppendInterval(1f);
             s.AppendCallback(() =>
             {
-                if (TGSDKManager.CouldShowAD("SwimMulti3"))
+                if (TGSDKManager.CouldShowAD(TGSDKManager.SWIM_MULTI3))
                 {
                     SwimPriceGivingADNotAvailableText.gameObject.SetActive(false);
                     SwimPriceGivingADButton.interactable = true;
@@ -179,7 +179,7 @@ public partial class GymSceneManager : MonoBehaviour
         SwimPriceGivingADButton.onClick.AddListener(() =>
         {
             CounterManager.SendEvent(CounterEventType.ADButtonClick_Swim);
-            TGSDKManager.ShowAD("SwimMulti3");
+            TGSDKManager.ShowAD(TGSDKManager.SWIM_MULTI3);
         });
 
         SwimPriceGivingDescriptionText.text = LocalizationManager.GetTranslation("SwimResult" + swimPlayerRank);

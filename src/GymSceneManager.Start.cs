@@ -493,7 +493,7 @@ public partial class GymSceneManager : MonoBehaviour
             CounterManager.SendEvent(CounterEventType.ADButtonClick_GemPlus);
             // The click is counted even when no ad can be shown. The ad only opens when
             // CouldShowAD allows it.
-            if (TGSDKManager.CouldShowAD("GemPlus")) TGSDKManager.ShowAD("GemPlus");
+            if (TGSDKManager.CouldShowAD(TGSDKManager.GEM_PLUS)) TGSDKManager.ShowAD(TGSDKManager.GEM_PLUS);
         });
         GemPlusCloseButton.onClick.RemoveAllListeners();
         GemPlusCloseButton.onClick.AddListener(() => { GemPlusPanelGameObject.SetActive(false); });

@@ -879,7 +879,7 @@ public partial class GymSceneManager : MonoBehaviour
 
     public void CheckGemPlusPopupButton()
     {
-        bool couldShowAD = TGSDKManager.CouldShowAD("GemPlus");
+        bool couldShowAD = TGSDKManager.CouldShowAD(TGSDKManager.GEM_PLUS);
         GemPlusADButton.interactable = couldShowAD;
         GemPlusADNotAvailableText.gameObject.SetActive(!couldShowAD);
         CounterManager.SendEvent(CounterEventType.ADButtonShow_GemPlus);

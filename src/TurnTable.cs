@@ -129,7 +129,7 @@ public class TurnTable : MonoBehaviour
 
     private void CheckADButtonStatus()
     {
-        if (TGSDKManager.CouldShowAD("TurnTable"))//广告ready
+        if (TGSDKManager.CouldShowAD(TGSDKManager.TURN_TABLE))//广告ready
         {
             ADNotAvailableText.gameObject.SetActive(false);
             adBtn.interactable = true;
@@ -145,7 +145,7 @@ public class TurnTable : MonoBehaviour
             Sequence checkADOnTurnTableSequence = DOTween.Sequence();
             checkADOnTurnTableSequence.AppendInterval(1f);
             checkADOnTurnTableSequence.AppendCallback(() => {
-                if (TGSDKManager.CouldShowAD("TurnTable"))
+                if (TGSDKManager.CouldShowAD(TGSDKManager.TURN_TABLE))
                 {
                     ADNotAvailableText.gameObject.SetActive(false);
                     adBtn.interactable = true;
@@ -179,7 +179,7 @@ public class TurnTable : MonoBehaviour
 
     private bool CheckAdCouldShow()
     {
-        return TGSDKManager.CouldShowAD("TurnTable");
+        return TGSDKManager.CouldShowAD(TGSDKManager.TURN_TABLE);
     }
 
     /// <summary>
@@ -209,7 +209,7 @@ public class TurnTable : MonoBehaviour
                 bounds[i].SetActive(false);
             }
             CounterManager.SendEvent(CounterEventType.ADShow_TurnTable, 0); //统计调用广告的次数
-            TGSDKManager.ShowAD("TurnTable");  //展示广告
+            TGSDKManager.ShowAD(TGSDKManager.TURN_TABLE);  //展示广告
         }
     }
 
