@@ -743,15 +743,15 @@ public partial class GymSceneManager : MonoBehaviour
         if (Input.GetKeyDown(KeyCode.Z))
         {
             // Marks every tutorial step as done so the tutorials are skipped.
-            PlayerPrefs.SetInt("ftue_welcome", 1);
-            PlayerPrefs.SetInt("ftue_clickacc", 1);
-            PlayerPrefs.SetInt("ftue_levelup", 1);
-            PlayerPrefs.SetInt("ftue_doublebuff", 1);
-            PlayerPrefs.SetInt("ftue_lv3", 1);
-            PlayerPrefs.SetInt("ftue_lv4", 1);
-            PlayerPrefs.SetInt("ftue_lv5", 1);
-            PlayerPrefs.SetInt("ftue_lv6", 1);
-            PlayerPrefs.SetInt("ftue_lv20", 1);
+            PlayerPrefs.SetInt(ConstDefine.FTUE_Welcome, 1);
+            PlayerPrefs.SetInt(ConstDefine.FTUE_ClickAcc, 1);
+            PlayerPrefs.SetInt(ConstDefine.FTUE_LevelUp, 1);
+            PlayerPrefs.SetInt(ConstDefine.FTUE_DoubleBuff, 1);
+            PlayerPrefs.SetInt(ConstDefine.FTUE_LV3, 1);
+            PlayerPrefs.SetInt(ConstDefine.FTUE_LV4, 1);
+            PlayerPrefs.SetInt(ConstDefine.FTUE_LV5, 1);
+            PlayerPrefs.SetInt(ConstDefine.FTUE_LV6, 1);
+            PlayerPrefs.SetInt(ConstDefine.FTUE_LV20, 1);
         }
 
         if (Input.GetKeyDown(KeyCode.X))

@@ -460,29 +460,29 @@ public partial class GymSceneManager : MonoBehaviour
 		}
 		
 		// 开启ftue
-		if (CurrentWorldIndex == 1 && saveData.TotalLevel == 3 && PlayerPrefs.GetInt("ftue_lv3", 0) == 0)
+		if (CurrentWorldIndex == 1 && saveData.TotalLevel == 3 && PlayerPrefs.GetInt(ConstDefine.FTUE_LV3, 0) == 0)
 		{
 			FTUEMaskPanelController.SetData(FTUEType.ShowShopButton, LocalizationManager.GetTranslation("FTUE_NewCustomer"), 0, null, () =>
 			{
 				FTUEMaskPanelController.HideMask();
 				FTUEMaskPanelController.SetData(FTUEType.ShowCheckInTurnTable, LocalizationManager.GetTranslation("FTUE_CheckInTurnTable"), 0, null, null);
-				PlayerPrefs.SetInt("ftue_lv3", 1);
+				PlayerPrefs.SetInt(ConstDefine.FTUE_LV3, 1);
 			});
 		}
 
-		if (CurrentWorldIndex == 1 && saveData.TotalLevel == 4 && PlayerPrefs.GetInt("ftue_lv4", 0) == 0)
+		if (CurrentWorldIndex == 1 && saveData.TotalLevel == 4 && PlayerPrefs.GetInt(ConstDefine.FTUE_LV4, 0) == 0)
 		{
 			FTUEMaskPanelController.SetData(FTUEType.Close, LocalizationManager.GetTranslation("FTUE_SwimmingPool"), 0, null, null);
-			PlayerPrefs.SetInt("ftue_lv4", 1);
+			PlayerPrefs.SetInt(ConstDefine.FTUE_LV4, 1);
 		}
 		
-		if (CurrentWorldIndex == 1 && saveData.TotalLevel == 5 && PlayerPrefs.GetInt("ftue_lv5", 0) == 0)
+		if (CurrentWorldIndex == 1 && saveData.TotalLevel == 5 && PlayerPrefs.GetInt(ConstDefine.FTUE_LV5, 0) == 0)
 		{
 			FTUEMaskPanelController.SetData(FTUEType.Close, LocalizationManager.GetTranslation("FTUE_NewFacility"), 0, null, null);
-			PlayerPrefs.SetInt("ftue_lv5", 1);
+			PlayerPrefs.SetInt(ConstDefine.FTUE_LV5, 1);
 		}
 		
-		if (CurrentWorldIndex == 1 && saveData.TotalLevel == 6 && PlayerPrefs.GetInt("ftue_lv6", 0) == 0)
+		if (CurrentWorldIndex == 1 && saveData.TotalLevel == 6 && PlayerPrefs.GetInt(ConstDefine.FTUE_LV6, 0) == 0)
 		{
 			FTUEMaskPanelController.SetData(FTUEType.Next, LocalizationManager.GetTranslation("FTUE_NewGym"), 0, null, () =>
 			{
@@ -499,7 +499,7 @@ public partial class GymSceneManager : MonoBehaviour
 			});
 		}
 		
-		if (CurrentWorldIndex == 1 && saveData.TotalLevel == 20 && PlayerPrefs.GetInt("ftue_lv20", 0) == 0)
+		if (CurrentWorldIndex == 1 && saveData.TotalLevel == 20 && PlayerPrefs.GetInt(ConstDefine.FTUE_LV20, 0) == 0)
 		{
 			FTUEMaskPanelController.SetData(FTUEType.Finger, LocalizationManager.GetTranslation("FTUE_MapleLeaf"), -0.1f, OpenWorldSelectionPanelButton.GetComponent<RectTransform>(), null);
 		}

@@ -263,7 +263,7 @@ public partial class GymSceneManager : MonoBehaviour
             // Until the double-buff tutorial has been seen, the offer is forced to speed (type 3)
             // and skips the ad-availability check. The finger tutorial only appears when no popup
             // is open.
-            if (PlayerPrefs.GetInt("ftue_doublebuff", 0) == 0)//如果ftue「看影片獲得buff」還沒教, 必定是速度加倍
+            if (PlayerPrefs.GetInt(ConstDefine.FTUE_DoubleBuff, 0) == 0)//如果ftue「看影片獲得buff」還沒教, 必定是速度加倍
             {
                 doubleType = 3;
                 if (popUpPanelCount == 0)

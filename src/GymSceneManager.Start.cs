@@ -232,15 +232,15 @@ public partial class GymSceneManager : MonoBehaviour
             WorldSelectionPanelGameObject.SetActive(true);
             // Each of these tutorial steps fires at most once. It needs world 1 and TotalLevel
             // exactly 6 or 20, and a flag in PlayerPrefs marks it done.
-            if (CurrentWorldIndex == 1 && saveData.TotalLevel == 6 && PlayerPrefs.GetInt("ftue_lv6", 0) == 0)
+            if (CurrentWorldIndex == 1 && saveData.TotalLevel == 6 && PlayerPrefs.GetInt(ConstDefine.FTUE_LV6, 0) == 0)
             {
                 FTUEMaskPanelController.HideMask();
-                PlayerPrefs.SetInt("ftue_lv6", 1);
+                PlayerPrefs.SetInt(ConstDefine.FTUE_LV6, 1);
             }
-            if (CurrentWorldIndex == 1 && saveData.TotalLevel == 20 && PlayerPrefs.GetInt("ftue_lv20", 0) == 0)
+            if (CurrentWorldIndex == 1 && saveData.TotalLevel == 20 && PlayerPrefs.GetInt(ConstDefine.FTUE_LV20, 0) == 0)
             {
                 FTUEMaskPanelController.HideMask();
-                PlayerPrefs.SetInt("ftue_lv20", 1);
+                PlayerPrefs.SetInt(ConstDefine.FTUE_LV20, 1);
             }
             WorldSelectionRedPointGameObject.SetActive(false);
         });
@@ -279,9 +279,9 @@ public partial class GymSceneManager : MonoBehaviour
             RewardConfirmPanelGameObject.SetActive(true);
             // The first time this panel opens, any tutorial mask is dismissed and the step is
             // marked done.
-            if (PlayerPrefs.GetInt("ftue_doublebuff", 0) == 0)
+            if (PlayerPrefs.GetInt(ConstDefine.FTUE_DoubleBuff, 0) == 0)
             {
-                PlayerPrefs.SetInt("ftue_doublebuff", 1);
+                PlayerPrefs.SetInt(ConstDefine.FTUE_DoubleBuff, 1);
                 FTUEMaskPanelController.HideMask();
             }
             // A type other than these three leaves the panel content from the previous opening.
@@ -413,7 +413,7 @@ public partial class GymSceneManager : MonoBehaviour
             // ticket count is zero or less, and TotalLevel1 is 1. This read has no default, so a
             // missing key gives 0 and skips the welcome. The level checks below use a default of
             // 1.
-            if (PlayerPrefs.GetInt("ftue_welcome", 0) == 0 && CurrentWorldIndex == 1 && saveData.CurrentTicketCount <= 0f && PlayerPrefs.GetInt("TotalLevel1") == 1)
+            if (PlayerPrefs.GetInt(ConstDefine.FTUE_Welcome, 0) == 0 && CurrentWorldIndex == 1 && saveData.CurrentTicketCount <= 0f && PlayerPrefs.GetInt("TotalLevel1") == 1)
             {
                 FTUEMaskPanelController.SetData(FTUEType.ShowWelcome, I2.Loc.LocalizationManager.GetTranslation("FTUE_Welcome"), 0f, null, delegate
                 {

@@ -16,8 +16,8 @@ public partial class GymSceneManager : MonoBehaviour {
 
         // The level-up tutorial mask is dismissed only on the first level-up; the flag is stored
         // in PlayerPrefs, so it stays set across sessions.
-        if (PlayerPrefs.GetInt("ftue_levelup", 0) == 0) {
-            PlayerPrefs.SetInt("ftue_levelup", 1);
+        if (PlayerPrefs.GetInt(ConstDefine.FTUE_LevelUp, 0) == 0) {
+            PlayerPrefs.SetInt(ConstDefine.FTUE_LevelUp, 1);
             FTUEMaskPanelController.HideMask();
         }
 
@@ -263,17 +263,17 @@ public partial class GymSceneManager : MonoBehaviour {
 
         // The first equipment purchase closes the welcome tutorial. Three seconds later it shows
         // the click-acceleration hint, but only if no popup is open and the hint was never shown.
-        if (PlayerPrefs.GetInt("ftue_welcome", 0) == 0) {
+        if (PlayerPrefs.GetInt(ConstDefine.FTUE_Welcome, 0) == 0) {
             FTUEMaskPanelController.HideMask();
 
-            PlayerPrefs.SetInt("ftue_welcome", 1);
+            PlayerPrefs.SetInt(ConstDefine.FTUE_Welcome, 1);
             Sequence FTUEClickAccSequence = DOTween.Sequence();
             FTUEClickAccSequence.AppendInterval(3);
             FTUEClickAccSequence.AppendCallback(() => {
                 // popUpPanelCount is checked when the callback fires, not at purchase time.
-                if (popUpPanelCount == 0 && PlayerPrefs.GetInt("ftue_clickacc", 0) == 0) {
+                if (popUpPanelCount == 0 && PlayerPrefs.GetInt(ConstDefine.FTUE_ClickAcc, 0) == 0) {
                     FTUEMaskPanelController.SetData(FTUEType.ShowClickAcc, LocalizationManager.GetTranslation("FTUE_ClickAcc"), 0.3f);
-                    PlayerPrefs.SetInt("ftue_clickacc", 1);
+                    PlayerPrefs.SetInt(ConstDefine.FTUE_ClickAcc, 1);
                 }
             });
         }

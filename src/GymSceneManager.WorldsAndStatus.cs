@@ -465,7 +465,7 @@ public partial class GymSceneManager : MonoBehaviour
 		if (saveData.CurrentTicketCount >= DBManager.TotalLevelTable[saveData.TotalLevel].upgrade_ticket && !levelUpButtonIsShaking)
 		{
 			//check ftue, show level up
-			if (PlayerPrefs.GetInt("ftue_levelup", 0) == 0 && popUpPanelCount == 0 && CurrentWorldIndex == 1 && saveData.TotalLevel == 1)
+			if (PlayerPrefs.GetInt(ConstDefine.FTUE_LevelUp, 0) == 0 && popUpPanelCount == 0 && CurrentWorldIndex == 1 && saveData.TotalLevel == 1)
 			{
 				//ftue show...
 				FTUEMaskPanelController.SetData(FTUEType.Finger, I2.Loc.LocalizationManager.GetTranslation("FTUE_LevelUp"), 0, LevelUpButton.GetComponent<RectTransform>());
