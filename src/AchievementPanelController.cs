@@ -69,8 +69,8 @@ public class AchievementPanelController : MonoBehaviour
         ContentRectTransform.sizeDelta = new Vector2(610, taskItemHeight * count);
 
         // Top item offset from the centre. For example, 4 items give (2 - 0.5) * 120 = 180, then
-        // 60, -60 and -180. The literal 120 must match taskItemHeight.
-        float topPost = (count/ 2.0f - 0.5f) * 120;
+        // 60, -60 and -180.
+        float topPost = (count/ 2.0f - 0.5f) * taskItemHeight;
 
 
         // Completed tasks fill the first (top) rows and unfinished ones follow, despite the order

@@ -145,7 +145,7 @@ public class CustomerController : MonoBehaviour
     public void ShowWaitMotion()
     {
         //特定概率显示这个动画
-        if (Random.value <= 0.1f)
+        if (Random.value <= ConstDefine.MotionWaitRate)
         {
             CustomerMotionSpriteRenderer.sprite = GetRandomWaitInLineMotionSprite();
             CustomerMotionSpriteRenderer.transform.localScale = Vector3.zero;
@@ -155,7 +155,7 @@ public class CustomerController : MonoBehaviour
 
             //4秒后清除图片
             var clearSequence = DOTween.Sequence();
-            clearSequence.AppendInterval(4);
+            clearSequence.AppendInterval(ConstDefine.MotionWaitLast);
             clearSequence.AppendCallback(() =>
             {
                 if (CustomerMotionSpriteRenderer)
@@ -176,7 +176,7 @@ public class CustomerController : MonoBehaviour
     public void ShowTrainMotion()
     {
         //特定概率显示这个动画
-        if (Random.value <= 0.1f)
+        if (Random.value <= ConstDefine.MotionTrainRate)
         {
             CustomerMotionSpriteRenderer.sprite = GetRandomTrainMotionSprite();
             CustomerMotionSpriteRenderer.transform.localScale = Vector3.zero;
@@ -184,7 +184,7 @@ public class CustomerController : MonoBehaviour
 
             //3秒后清除图片
             var clearSequence = DOTween.Sequence();
-            clearSequence.AppendInterval(3);
+            clearSequence.AppendInterval(ConstDefine.MotionTrainLast);
             clearSequence.AppendCallback(() =>
             {
                 if (CustomerMotionSpriteRenderer)
@@ -205,7 +205,7 @@ public class CustomerController : MonoBehaviour
     public void ShowCompleteMotion()
     {
         //小概率显示这个动画
-        if (Random.value <= 0.15f)
+        if (Random.value <= ConstDefine.MotionTrainCompleteRate)
         {
             CustomerMotionSpriteRenderer.sprite = GetRandomTrainCompleteMotionSprite();
             CustomerMotionSpriteRenderer.transform.localScale = Vector3.zero;
@@ -230,18 +230,18 @@ public class CustomerController : MonoBehaviour
             motionAccumulate += Time.deltaTime;
             // A roll happens every 5 seconds while queued and every 10 while training. Subtracting
             // the interval, instead of resetting to zero, keeps the leftover time.
-            if (motionAccumulate >= 5)
+            if (motionAccumulate >= ConstDefine.MotionWaitGap)
             {
-                motionAccumulate -= 5;
+                motionAccumulate -= ConstDefine.MotionWaitGap;
                 ShowWaitMotion();
             }
         }
         else if (currentCustomerStatus == CustomerStatus.Train)
         {
             motionAccumulate += Time.deltaTime;
-            if (motionAccumulate >= 10)
+            if (motionAccumulate >= ConstDefine.MotionTrainGap)
             {
-                motionAccumulate -= 10;
+                motionAccumulate -= ConstDefine.MotionTrainGap;
                 ShowTrainMotion();
             }
         }
@@ -270,9 +270,9 @@ public class CustomerController : MonoBehaviour
             case CustomerStatus.WalkOut:
                 float targetSpeedRate;
                 if (currentCustomerStatus == CustomerStatus.RunToEquipment)
-                    targetSpeedRate = 5 * baseGymSpeedRate;
+                    targetSpeedRate = ConstDefine.BaseRunSpeed * baseGymSpeedRate;
                 else
-                    targetSpeedRate = 2.4f * baseOutGymSpeedRate;
+                    targetSpeedRate = ConstDefine.BaseWalkSpeed * baseOutGymSpeedRate;
 
 
                 // Stops moving when no path is active: currentPathTargetIndex is -1 before RunPath
@@ -287,7 +287,7 @@ public class CustomerController : MonoBehaviour
                     var currentCustomerInLineIndex = GymSceneManager.Instance.queueCustomerList.IndexOf(this);
                     // A queued customer moves only if it is at the head of the queue or more than
                     // 1.7 units behind the one in front; otherwise it holds still for this frame.
-                    if (currentCustomerInLineIndex == 0 || (currentCustomerInLineIndex >= 1 && Vector3.Distance(RootTransform.localPosition, GymSceneManager.Instance.queueCustomerList[currentCustomerInLineIndex - 1].RootTransform.localPosition) > 1.7f))
+                    if (currentCustomerInLineIndex == 0 || (currentCustomerInLineIndex >= 1 && Vector3.Distance(RootTransform.localPosition, GymSceneManager.Instance.queueCustomerList[currentCustomerInLineIndex - 1].RootTransform.localPosition) > ConstDefine.CustomerBodySize))
                     {
                         var targetPosition = RootTransform.localPosition + (currentPathPointList[currentPathTargetIndex] - RootTransform.localPosition).normalized * targetSpeedRate * Time.deltaTime;
                         //有前方有人的状态
@@ -302,9 +302,9 @@ public class CustomerController : MonoBehaviour
                             // back toward where it started by 30% of the shortfall. Example: a
                             // step landing 1.5 from the customer in front gives deltaDistance 0.2,
                             // so it is pulled back 0.06 along the step direction.
-                            if (Vector3.Distance(targetPosition, forwardPosition) < 1.7f)
+                            if (Vector3.Distance(targetPosition, forwardPosition) < ConstDefine.CustomerBodySize)
                             {
-                                var deltaDistance = 1.7f - Vector3.Distance(targetPosition, forwardPosition);
+                                var deltaDistance = ConstDefine.CustomerBodySize - Vector3.Distance(targetPosition, forwardPosition);
                                 RootTransform.localPosition = targetPosition + (RootTransform.localPosition - targetPosition).normalized * deltaDistance * 0.3f;
                             }
                             else

@@ -47,7 +47,7 @@ public class CustomerSwimController : MonoBehaviour
                     transform.localPosition += new Vector3(0, 0, speed * speedRate * Time.deltaTime);
                     // The overshoot past the wall is mirrored back. For example, z = 23.6 becomes
                     // 46.9 - 23.6 = 23.3, so no distance is lost at the turn.
-                    if(transform.localPosition.z >= 23.45f)//到头过后，开始往回游
+                    if(transform.localPosition.z >= ConstDefine.SwimmingPoolTopZ)//到头过后，开始往回游
                     {
                         transform.localRotation = Quaternion.Euler(0, 180f, 0);
                         transform.localPosition = new Vector3(transform.localPosition.x, transform.localPosition.y, 46.9f - transform.localPosition.z);
@@ -59,9 +59,9 @@ public class CustomerSwimController : MonoBehaviour
                     transform.localPosition += new Vector3(0, 0, -speed * speedRate * Time.deltaTime);
                     // The position is clamped to the wall before FinishRace, so the finish pose
                     // always sits at the same z.
-                    if(transform.localPosition.z <= -23.45f)
+                    if(transform.localPosition.z <= ConstDefine.SwimmingPoolBottomZ)
                     {
-                        transform.localPosition = new Vector3(transform.localPosition.x, transform.localPosition.y, -23.45f);
+                        transform.localPosition = new Vector3(transform.localPosition.x, transform.localPosition.y, ConstDefine.SwimmingPoolBottomZ);
                         FinishRace();
                     }
                 }
@@ -87,7 +87,7 @@ public class CustomerSwimController : MonoBehaviour
         {
             // Only the player decays back toward a rate of 1. The decay is 1.2 times the excess
             // per second, so with no taps a boost of 1.3 slowly falls back to 1.
-            speedRate -= (speedRate - 1) * 1.2f * Time.deltaTime;
+            speedRate -= (speedRate - 1) * ConstDefine.SwimClickDecRateParameter * Time.deltaTime;
             if(speedRate <= 1)
                 speedRate = 1;
         }
@@ -145,15 +145,15 @@ public class CustomerSwimController : MonoBehaviour
                 totalLevel += PlayerPrefs.GetInt("TotalLevel" + i);
             // The sum of TotalLevel1..4 shortens the base 30 s by 0.3% per level. For example, a
             // total of 101 gives 30 × 0.997^100 ≈ 22.2 s.
-            swimTime = 30f * Mathf.Pow(0.997f, totalLevel - 1);
+            swimTime = ConstDefine.SwimBasePlayerFinishTime * Mathf.Pow(ConstDefine.SwimSelfIncreaseByLevelParameter, totalLevel - 1);
         }
         else
         {
             //全部随机
-            aiSpeedRate = Random.Range(16f, 20f) / 18f;
+            aiSpeedRate = Random.Range(16f, 20f) / ConstDefine.SwimBaseAIFinishTime;
             // The AI time is random between 16 and 20 s, and each SwimDifficultyLevel cuts it by
             // 5%. At level 2, 18 s becomes about 16.2 s.
-            swimTime = aiSpeedRate * 18f * Mathf.Pow(0.95f, PlayerPrefs.GetInt("SwimDifficultyLevel", 0));
+            swimTime = aiSpeedRate * ConstDefine.SwimBaseAIFinishTime * Mathf.Pow(ConstDefine.SwimDifficultIncreaseRate, PlayerPrefs.GetInt("SwimDifficultyLevel", 0));
             // A higher rate is a longer race, so the stroke plays slower.
             animator.SetFloat(swimSpeedStr, 1 / aiSpeedRate);
         }
@@ -199,7 +199,7 @@ public class CustomerSwimController : MonoBehaviour
     /// </summary>
     public void Click()
     {
-        speedRate += 0.15f;
+        speedRate += ConstDefine.SwimClickAccRatePerClick;
     }
 
     /// <summary>

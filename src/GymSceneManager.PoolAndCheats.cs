@@ -465,7 +465,7 @@ public partial class GymSceneManager : MonoBehaviour
         swimReward = swimBonusGem * (isMulti3 ? 3 : 1);
         SwimPriceGivingPopupGameObject.SetActive(false);
         // The pool opens again after 300 seconds.
-        swimTimeToNextOpen = 300;
+        swimTimeToNextOpen = ConstDefine.SwimOpenTimeGap;
         StartBackToGym();
     }
 
@@ -816,15 +816,15 @@ public partial class GymSceneManager : MonoBehaviour
             if (isDoublingExp)
             {
                 // The bar empties over 90 seconds, e.g. 45 seconds left shows half full.
-                ADDoubleProcessImage.fillAmount = ADDoubleBonusSandClock / 90f;
+                ADDoubleProcessImage.fillAmount = ADDoubleBonusSandClock / ConstDefine.DoubleExpEffectLastTime;
             }
             else if (isDoublingGold)
             {
-                ADDoubleProcessImage.fillAmount = ADDoubleBonusSandClock / 90f;
+                ADDoubleProcessImage.fillAmount = ADDoubleBonusSandClock / ConstDefine.DoubleGoldEffectLastTime;
             }
             else if (isDoublingSpeed)
             {
-                ADDoubleProcessImage.fillAmount = ADDoubleBonusSandClock / 90f;
+                ADDoubleProcessImage.fillAmount = ADDoubleBonusSandClock / ConstDefine.DoubleSpeedEffectLastTime;
             }
         }
     }

@@ -450,7 +450,7 @@ public partial class GymSceneManager : MonoBehaviour
 			swimmingPoolIsOpen = true;
 			SwimOpenTimeCountDownText.gameObject.SetActive(true);
 			SwimLockGameObject.SetActive(false);
-			swimTimeToNextOpen = 300;
+			swimTimeToNextOpen = ConstDefine.SwimOpenTimeGap;
 		}
 		
 		if (CurrentWorldIndex == 1 && saveData.TotalLevel == 6) // 显示成就任务按钮
@@ -505,7 +505,7 @@ public partial class GymSceneManager : MonoBehaviour
 		}
 		
 		// 开启其他世界
-		for (int i = 1; i < 5; i++)
+		for (int i = 1; i < ConstDefine.WorldCount; i++)
 		{
 			if (CurrentWorldIndex == i && saveData.TotalLevel == ConstDefine.WorldUnlockLevelOfPrevious[i - 1])
 			{

@@ -68,7 +68,7 @@ public partial class GymSceneManager : MonoBehaviour
             if (PlayerPrefs.GetInt("SwimFirstOpen", 1) == 1)
             {
                 PlayerPrefs.SetInt("SwimFirstOpen", 0);
-                swimTimeToNextOpen = 300f;
+                swimTimeToNextOpen = ConstDefine.SwimOpenTimeGap;
             }
             else
             {
@@ -92,7 +92,7 @@ public partial class GymSceneManager : MonoBehaviour
                 }
                 else
                 {
-                    swimTimeToNextOpen = 300f;
+                    swimTimeToNextOpen = ConstDefine.SwimOpenTimeGap;
                 }
             }
         }
@@ -109,7 +109,7 @@ public partial class GymSceneManager : MonoBehaviour
             {
                 // The next offer comes after 126 to 234 seconds, which is 180 scaled by 0.7 to
                 // 1.3. The accumulator is reset only when an offer is actually attempted.
-                NextADDoubleBonusGapTime = 180 * UnityEngine.Random.Range(0.7f, 1.3f);
+                NextADDoubleBonusGapTime = ConstDefine.DoubleBonusADGapTime * UnityEngine.Random.Range(0.7f, 1.3f);
                 ADDoubleBonusOccurAccumulate = 0;
 
                 ShowDoubleBonusADEntrance();
@@ -123,7 +123,7 @@ public partial class GymSceneManager : MonoBehaviour
             {
                 // Floating bonus offers recur every 70 to 130 seconds. If no ad is available,
                 // IsFloatShowing stays false and the timer restarts.
-                NextADFloatingBonusGapTime = 100 * UnityEngine.Random.Range(0.7f, 1.3f);
+                NextADFloatingBonusGapTime = ConstDefine.FloatingBonusADGapTime * UnityEngine.Random.Range(0.7f, 1.3f);
                 ADFlotingBonusAccumulate = 0;
 
                 ShowFloatingBonusADEntrance();
@@ -141,7 +141,7 @@ public partial class GymSceneManager : MonoBehaviour
                 SwimOpenTimeCountDownText.text = GetTimeString(swimTimeToNextOpen);
                 // The fill is the share of the fixed 300-second cycle already elapsed. For
                 // example, 75 seconds left gives (300 - 75) / 300 = 0.75.
-                SwimProcessImage.fillAmount = (float)(300f - swimTimeToNextOpen) / 300f;
+                SwimProcessImage.fillAmount = (ConstDefine.SwimOpenTimeGap - swimTimeToNextOpen) / ConstDefine.SwimOpenTimeGap;
                 if (swimTimeToNextOpen < 0)
                 {
                     ShowSwimmingPoolReady();
@@ -179,7 +179,7 @@ public partial class GymSceneManager : MonoBehaviour
     {
         // The floating reward is 300 times CalculateGoldEarnRate, using the current save levels
         // whatever world index is passed.
-        floatingBonusGold = 300 * CalculateGoldEarnRate(0);
+        floatingBonusGold = ConstDefine.FloatingBonusGoldEquipTime * CalculateGoldEarnRate(0);
         if (TGSDKManager.CouldShowAD("FLOATING_BONUS_AD_SCENE_ID")) 
         {
             IsFloatShowing = true;
@@ -372,17 +372,17 @@ public partial class GymSceneManager : MonoBehaviour
                 break;
             case ADType.DoubleExp:
                 isDoublingExp = true;
-                ADDoubleBonusSandClock = 30f * 3f;
+                ADDoubleBonusSandClock = ConstDefine.DoubleExpEffectLastTime;
                 PlayDoublingExpEffect();
                 break;
             case ADType.DoubleGold:
                 isDoublingGold = true;
-                ADDoubleBonusSandClock = 30f * 3f;
+                ADDoubleBonusSandClock = ConstDefine.DoubleGoldEffectLastTime;
                 PlayDoublingGoldEffect();
                 break;
             case ADType.DoubleSpeed:
                 isDoublingSpeed = true;
-                ADDoubleBonusSandClock = 30f * 3f;
+                ADDoubleBonusSandClock = ConstDefine.DoubleSpeedEffectLastTime;
                 PlayDoublingSpeedEffect();
                 foreach (CustomerController customerController in gymCustomerList)
                 {
@@ -398,7 +398,7 @@ public partial class GymSceneManager : MonoBehaviour
         // Speed is measured relative to level-1 time and multiplied by 1.5 while a tap boost is
         // active, then by 2 under the speed buff. For example, a level-1 time of 4, a current time
         // of 2 and a 10% bonus give 2 × 1.1 = 2.2.
-        float tempGymSpeedRate = ((float)DBManager.SpeedTable[1].time / (float)DBManager.SpeedTable[saveData.SpeedLevel].time) * (1 + DBManager.AirConditionTable[saveData.AirConditionLevel].extra_speed_rate) * (isClickSpeedingUp ? 1.5f : 1);
+        float tempGymSpeedRate = ((float)DBManager.SpeedTable[1].time / (float)DBManager.SpeedTable[saveData.SpeedLevel].time) * (1 + DBManager.AirConditionTable[saveData.AirConditionLevel].extra_speed_rate) * (isClickSpeedingUp ? ConstDefine.ClickSpeedUpRate : 1);
 
         tempGymSpeedRate *= (isDoublingSpeed ? 2 : 1);
         foreach (CustomerController customerController in gymCustomerList)
@@ -429,7 +429,7 @@ public partial class GymSceneManager : MonoBehaviour
             // A tap boost lasts 0.28 seconds from the last tap, because every tap resets the
             // accumulator. The speed-effect objects are kept when the speed buff is the reason
             // they are showing.
-            if (clickSpeedUpAccumulate >= 0.28f)
+            if (clickSpeedUpAccumulate >= ConstDefine.ClickSpeedUpTime)
             {
                 isClickSpeedingUp = false;
                 clickSpeedUpAccumulate = 0f;
@@ -757,7 +757,7 @@ public partial class GymSceneManager : MonoBehaviour
                 // The straight part of the line holds customers spaced 3.4 apart. Once the next
                 // slot would pass the corner, the newcomer turns and queues along z, 3.4 behind
                 // the last customer.
-                if (lastQueuePosition.x - 1.7f >= startPosition.x)
+                if (lastQueuePosition.x - ConstDefine.CustomerBodySize >= startPosition.x)
                 {
                     pDestination = lastQueuePosition + new Vector3(-3.4f, 0, 0);
                     customerController.RunPath(new List<Vector3> { pDestination, enterGymPosition });
@@ -778,13 +778,13 @@ public partial class GymSceneManager : MonoBehaviour
 
             // New arrivals stand 1.7 behind the last queued customer, or at the start point when
             // the queue is empty or the last customer is already more than 1.7 ahead of it.
-            if (queueCustomerList.Count == 0 || queueCustomerList[queueCustomerList.Count - 1].RootTransform.localPosition.z > startPosition.z + 1.7f)
+            if (queueCustomerList.Count == 0 || queueCustomerList[queueCustomerList.Count - 1].RootTransform.localPosition.z > startPosition.z + ConstDefine.CustomerBodySize)
             {
                 pDestination = startPosition;
             }
             else
             {
-                pDestination = queueCustomerList[queueCustomerList.Count - 1].RootTransform.localPosition + new Vector3(0, 0, -1.7f);
+                pDestination = queueCustomerList[queueCustomerList.Count - 1].RootTransform.localPosition + new Vector3(0, 0, -ConstDefine.CustomerBodySize);
             }
             customerController.RunPath(GetEnterGymPath(pDestination));
         }
@@ -854,7 +854,7 @@ public partial class GymSceneManager : MonoBehaviour
             // than 1.7 walks forward.
             for (int i = 0; i < queueCustomerList.Count - 1; i++)
             {
-                if (Vector3.Distance(queueCustomerList[i].RootTransform.localPosition, queueCustomerList[i + 1].RootTransform.localPosition) > 1.7f)
+                if (Vector3.Distance(queueCustomerList[i].RootTransform.localPosition, queueCustomerList[i + 1].RootTransform.localPosition) > ConstDefine.CustomerBodySize)
                 {
                     for (int j = i + 1; j < queueCustomerList.Count; j++)
                     {

@@ -181,8 +181,8 @@ public partial class GymSceneManager : MonoBehaviour
         });
         // The floating bonus gap is drawn at random: 100 times a factor from 0.7 to 1.3 gives
         // between 70 and 130.
-        NextADDoubleBonusGapTime = 10f;
-        NextADFloatingBonusGapTime = 100f * UnityEngine.Random.Range(0.7f, 1.3f);
+        NextADDoubleBonusGapTime = ConstDefine.DoubleBonusFirstADOccurTime;
+        NextADFloatingBonusGapTime = ConstDefine.FloatingBonusADGapTime * UnityEngine.Random.Range(0.7f, 1.3f);
 
         // Sound init
         if (!saveData.IsSoundActive) SoundManager.Instance.MuteAllSound();

@@ -53,7 +53,7 @@ public partial class GymSceneManager : MonoBehaviour
 			swimCustomer.transform.SetParent(SwimmingPoolRootGameObject.transform, false);
 
 			// Lanes are 5.213 units apart. Lane 0 sits at x = -7.8195 and lane 3 at x = 7.8195.
-			swimCustomer.transform.localPosition = new Vector3(-7.8195f + i * 5.213f, 3.89f, -26.21f);
+			swimCustomer.transform.localPosition = new Vector3(-7.8195f + i * ConstDefine.SwimmingPoolPathWidth, 3.89f, ConstDefine.SwimmingPoolStartZ);
 
 			CustomerSwimController swimController = swimCustomer.GetComponent<CustomerSwimController>();
 

@@ -68,7 +68,7 @@ public class RandomMoveOnUI : MonoBehaviour
         float x = rectTransform.anchoredPosition.x;
         float y = rectTransform.anchoredPosition.y;
 
-        if (lastTime < 30)
+        if (lastTime < ConstDefine.FloatingBonusADOccurLastTime)
         {
             float Ox = direction.x; // O 的 x 作为上一帧记录
             // Bounces flip only the sign and reuse the entry magnitudes, so every later path keeps

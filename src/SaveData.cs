@@ -250,7 +250,7 @@ public class SaveData
         PlayerPrefs.SetInt("FTUE_CompleteClickFitnessPanel", 0);
         PlayerPrefs.SetInt("Gem", 0);
 
-        for (int i = 1; i <= 5; i++)
+        for (int i = 1; i <= ConstDefine.WorldCount; i++)
         {
             InitialWorldByIndex(i);
         }
@@ -264,7 +264,7 @@ public class SaveData
     private void InitialSwimmingPool()
     {
         PlayerPrefs.SetInt("SwimFirstOpen", 1);
-        PlayerPrefs.SetFloat("SwimNextOpenTimeLeft", 300f);
+        PlayerPrefs.SetFloat("SwimNextOpenTimeLeft", ConstDefine.SwimOpenTimeGap);
         PlayerPrefs.SetInt("SwimDifficultyLevel", 0);
         PlayerPrefs.SetInt("SwimRank", 1);
         PlayerPrefs.SetInt("SwimRankStar", 0);
@@ -321,7 +321,7 @@ public class SaveData
     /// </summary>
     public float GetMaxOfflineTime()
     {
-        return 3600 + (float)ManagerLevel * 600;
+        return ConstDefine.MaxOffLineTime + ManagerLevel * ConstDefine.ManagerExtraOfflineTimPerLevel;
     }
 
     #region Achievement
@@ -455,7 +455,7 @@ public class SaveData
     public int GetSumTotalLevel()
     {
         int tempResult = 0;
-        for (int i = 1; i <= 5; i++)
+        for (int i = 1; i <= ConstDefine.WorldCount; i++)
         {
             if (CheckUnlockWorld(i))
             {
@@ -468,7 +468,7 @@ public class SaveData
     public int GetSumAirConditionLevel()
     {
         int tempResult = 0;
-        for (int i = 1; i <= 5; i++)
+        for (int i = 1; i <= ConstDefine.WorldCount; i++)
         {
             if (CheckUnlockWorld(i))
             {
@@ -481,7 +481,7 @@ public class SaveData
     public int GetSumTicketLevel()
     {
         int tempResult = 0;
-        for (int i = 1; i <= 5; i++)
+        for (int i = 1; i <= ConstDefine.WorldCount; i++)
         {
             if (CheckUnlockWorld(i))
             {
@@ -494,7 +494,7 @@ public class SaveData
     public int GetSumSpeedLevel()
     {
         int tempResult = 0;
-        for (int i = 1; i <= 5; i++)
+        for (int i = 1; i <= ConstDefine.WorldCount; i++)
         {
             if (CheckUnlockWorld(i))
             {
@@ -508,7 +508,7 @@ public class SaveData
     public int GetSumEquipmentLevel()
     {
         int tempResult = 0;
-        for (int i = 1; i <= 5; i++)
+        for (int i = 1; i <= ConstDefine.WorldCount; i++)
         {
             if (CheckUnlockWorld(i))
             {
@@ -521,7 +521,7 @@ public class SaveData
     public int GetSumWaitLineLevel()
     {
         int tempResult = 0;
-        for (int i = 1; i <= 5; i++)
+        for (int i = 1; i <= ConstDefine.WorldCount; i++)
         {
             if (CheckUnlockWorld(i))
             {
@@ -535,7 +535,7 @@ public class SaveData
     public int GetSumNewComeLevel()
     {
         int tempResult = 0;
-        for (int i = 1; i <= 5; i++)
+        for (int i = 1; i <= ConstDefine.WorldCount; i++)
         {
             if (CheckUnlockWorld(i))
             {
@@ -549,7 +549,7 @@ public class SaveData
     public int GetSumEnergyDrinkLevel()
     {
         int tempResult = 0;
-        for (int i = 1; i <= 5; i++)
+        for (int i = 1; i <= ConstDefine.WorldCount; i++)
         {
             if (CheckUnlockWorld(i))
             {
@@ -563,7 +563,7 @@ public class SaveData
     public int GetSumBathRoomLevel()
     {
         int tempResult = 0;
-        for (int i = 1; i <= 5; i++)
+        for (int i = 1; i <= ConstDefine.WorldCount; i++)
         {
             if (CheckUnlockWorld(i))
             {

@@ -47,7 +47,7 @@ public class WorldSelectionPanelController : MonoBehaviour {
             // 36,000,000,000 ticks becomes 3600. Without a saved close time this stays 0.
             timeElapsed = (float)(System.DateTime.Now.Ticks - System.Convert.ToInt64(PlayerPrefs.GetString("WorldSelectCloseTimeTick"))) / 10000000;
         }
-        for (int i = 1; i <= 5; i++)
+        for (int i = 1; i <= ConstDefine.WorldCount; i++)
         {
             // A fresh copy per pass: the click lambda captures this, not the shared loop variable,
             // so each button keeps its own world number.
