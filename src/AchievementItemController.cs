@@ -45,17 +45,14 @@ public class AchievementItemController : MonoBehaviour
         {
             CompleteButton.onClick.AddListener(() => {
 
-                GameObject targetTransform;
                 if (pTaskClass.BonusType == BonusType.Gold)
                 {
-                    targetTransform = GoldIconGameObject;
-                    GymSceneManager.Instance.ShowAddGoldEffectAtPosition(targetTransform.transform.position, pTaskClass.BonusParam);
+                    GymSceneManager.Instance.ShowAddGoldEffectAtPosition(GoldIconGameObject.transform.position, pTaskClass.BonusParam);
                 }
                     
                 if (pTaskClass.BonusType == BonusType.Gem)
                 {
-                    targetTransform = GemIconGameObject;
-                    GymSceneManager.Instance.ShowAddGemEffectAtPosition(targetTransform.transform.position, pTaskClass.BonusParam);
+                    GymSceneManager.Instance.ShowAddGemEffectAtPosition(GemIconGameObject.transform.position, pTaskClass.BonusParam);
                 }
                 // This flag marks the reward as claimed. The panel rebuild right after destroys
                 // this item, so the button cannot be pressed twice.

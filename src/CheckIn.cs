@@ -76,7 +76,7 @@ public class CheckIn : MonoBehaviour
         transform.localScale = Vector3.one;
         // Tweens are targeted at this so the Kill above can cancel a half-finished bounce before
         // it restarts from scale one.
-        Sequence seq = DOTween.Sequence().Append(transform.DOScale(1.1f, 0.1f)).Append(transform.DOScale(1.0f, 0.1f)).SetTarget(this);
+        DOTween.Sequence().Append(transform.DOScale(1.1f, 0.1f)).Append(transform.DOScale(1.0f, 0.1f)).SetTarget(this);
         CheckButton();
         checkInPop.SetActive(true);
         content.localScale = Vector3.one;
@@ -115,7 +115,7 @@ public class CheckIn : MonoBehaviour
             // Both looping sequences target adBtn, so this Kill (and the one in the callback)
             // stops the poll and the dots animation together.
             DOTween.Kill(adBtn, false);
-            Sequence s = DOTween.Sequence().AppendInterval(1).AppendCallback(() =>
+            DOTween.Sequence().AppendInterval(1).AppendCallback(() =>
             {
                 if (TGSDKManager.CouldShowAD(TGSDKManager.DOUBLE_SIGNIN))
                 {
@@ -130,7 +130,7 @@ public class CheckIn : MonoBehaviour
             string currentStr = ADNotAvailableText.text;
             int adLoadingStrCount = 3;
 
-            Sequence seq2 = DOTween.Sequence().AppendInterval(0.5f).AppendCallback(() =>
+            DOTween.Sequence().AppendInterval(0.5f).AppendCallback(() =>
             {
                 // Trims the last 3, 2, 1, then 0 characters of the translated text in turn, about
                 // every half second. The text needs at least 3 characters or Substring throws.

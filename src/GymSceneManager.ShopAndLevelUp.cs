@@ -202,7 +202,7 @@ public partial class GymSceneManager : MonoBehaviour
 		sequence.AppendCallback(() =>
 		{
 			// Random.Range with ints excludes the upper bound, so this loads car1 to car11.
-			GameObject car = Instantiate((Resources.Load("Prefabs/car/car" + Random.Range(1, 12))) as GameObject); ;
+			GameObject car = Instantiate(Resources.Load("Prefabs/car/car" + Random.Range(1, 12)) as GameObject);
 			car.transform.SetParent(CarContainerTransform, false);
 			if (Random.value < 0.5f)
 			{
@@ -266,8 +266,7 @@ public partial class GymSceneManager : MonoBehaviour
 			// Eight loops of 5 coins with a 0.5s gap give 40 coins over about 4s.
 			for (int i = 0; i < 5; i++)
 			{
-				GameObject go = (Resources.Load("Prefabs/Effect/CoinOnUI") as GameObject);
-				GameObject instantiateGo = Instantiate(go);
+				GameObject instantiateGo = Instantiate(Resources.Load("Prefabs/Effect/CoinOnUI") as GameObject);
 				instantiateGo.transform.SetParent(ScreenEffectPanelTransform, false);
 			}
 		});
@@ -363,8 +362,7 @@ public partial class GymSceneManager : MonoBehaviour
 		
 		for (int i = 0; i < 20; i++)
 		{
-			GameObject go = (Resources.Load("Prefabs/Effect/" + (pTreasureType == 1 ? "CoinIcon" : "GemIcon"))) as GameObject;
-			GameObject productionObject = Instantiate(go);
+			GameObject productionObject = Instantiate(Resources.Load("Prefabs/Effect/" + (pTreasureType == 1 ? "CoinIcon" : "GemIcon")) as GameObject);
 			productionObject.transform.SetParent(ScreenEffectFrontTransform, false);
 			RectTransform productionRectTransform = productionObject.GetComponent<RectTransform>();
 			productionRectTransform.anchoredPosition = realPosition;

@@ -229,7 +229,7 @@ public partial class GymSceneManager : MonoBehaviour
         // and damped by 0.65. The method returns its inverse, which is the time per completion.
         // For example, 10 machines, a time of 5 and a 20% bonus give 2 × 1.2 × 0.65 = 1.56, so
         // about 0.64 per completion.
-        rate = ((float)DBManager.EquipmentTable[equipmentListIndex].count / (float)DBManager.SpeedTable[speedIndex].time) * (1 + DBManager.AirConditionTable[airIndex].extra_speed_rate) * 0.65f;
+        rate = ((float)DBManager.EquipmentTable[equipmentListIndex].count / DBManager.SpeedTable[speedIndex].time) * (1 + DBManager.AirConditionTable[airIndex].extra_speed_rate) * 0.65f;
         return 1 / rate;
     }
 
@@ -246,7 +246,7 @@ public partial class GymSceneManager : MonoBehaviour
 
         float rate;
 
-        rate = ((float)DBManager.EquipmentTable[saveData.EquipmentLevel].count / (float)DBManager.SpeedTable[saveData.SpeedLevel].time) * (1 + DBManager.AirConditionTable[saveData.AirConditionLevel].extra_speed_rate) * 0.65f;
+        rate = ((float)DBManager.EquipmentTable[saveData.EquipmentLevel].count / DBManager.SpeedTable[saveData.SpeedLevel].time) * (1 + DBManager.AirConditionTable[saveData.AirConditionLevel].extra_speed_rate) * 0.65f;
         return sumFee * rate;
     }
 
@@ -398,14 +398,14 @@ public partial class GymSceneManager : MonoBehaviour
         // Speed is measured relative to level-1 time and multiplied by 1.5 while a tap boost is
         // active, then by 2 under the speed buff. For example, a level-1 time of 4, a current time
         // of 2 and a 10% bonus give 2 × 1.1 = 2.2.
-        float tempGymSpeedRate = ((float)DBManager.SpeedTable[1].time / (float)DBManager.SpeedTable[saveData.SpeedLevel].time) * (1 + DBManager.AirConditionTable[saveData.AirConditionLevel].extra_speed_rate) * (isClickSpeedingUp ? ConstDefine.ClickSpeedUpRate : 1);
+        float tempGymSpeedRate = (DBManager.SpeedTable[1].time / DBManager.SpeedTable[saveData.SpeedLevel].time) * (1 + DBManager.AirConditionTable[saveData.AirConditionLevel].extra_speed_rate) * (isClickSpeedingUp ? ConstDefine.ClickSpeedUpRate : 1);
 
         tempGymSpeedRate *= (isDoublingSpeed ? 2 : 1);
         foreach (CustomerController customerController in gymCustomerList)
         {
             customerController.SetGymSpeedRate(tempGymSpeedRate);
         }
-        float tempOutGymRate = (float)DBManager.NewComeFrequencyTable[1].gap / (float)DBManager.NewComeFrequencyTable[saveData.NewComeFrequencyLevel].gap;
+        float tempOutGymRate = DBManager.NewComeFrequencyTable[1].gap / DBManager.NewComeFrequencyTable[saveData.NewComeFrequencyLevel].gap;
         // Only half of the spawn-frequency gain reaches walking speed. A ratio of 3 becomes (3 -
         // 1) / 2 + 1 = 2.
         tempOutGymRate =
@@ -559,7 +559,7 @@ public partial class GymSceneManager : MonoBehaviour
     public void FinishTrain(CustomerController pCustomerController)
     {
         // 基本收入
-        float gold = (float)((DBManager.TicketTable[saveData.TicketLevel].Fee + DBManager.EnergyDrinkTable[saveData.EnergyDrinkLevel].ExtraFee) * (1 + DBManager.BathRoomTable[saveData.BathRoomLevel].extra_fee_rate));
+        float gold = (DBManager.TicketTable[saveData.TicketLevel].Fee + DBManager.EnergyDrinkTable[saveData.EnergyDrinkLevel].ExtraFee) * (1 + DBManager.BathRoomTable[saveData.BathRoomLevel].extra_fee_rate);
         // 倍率
         gold *= (isDoublingGold ? 2 : 1);
         // Gold per finished workout is the base fee, times 2 under the gold buff, times the

@@ -457,7 +457,7 @@ public partial class GymSceneManager : MonoBehaviour
 	{
 		// The fill is the ratio of tickets to the current level's requirement. 30 of 60 gives 0.5.
 		// At 1 or more the text shows level-up, or max level at the cap.
-		LevelUpProcessBar.fillAmount = (float)saveData.CurrentTicketCount / DBManager.TotalLevelTable[saveData.TotalLevel].upgrade_ticket;
+		LevelUpProcessBar.fillAmount = saveData.CurrentTicketCount / DBManager.TotalLevelTable[saveData.TotalLevel].upgrade_ticket;
 		LevelUpText.text = LevelUpProcessBar.fillAmount >= 1 ? saveData.TotalLevel < totalLevelMaxLevel ? I2.Loc.LocalizationManager.GetTranslation("LevelUp") : I2.Loc.LocalizationManager.GetTranslation("MaxLevel") : I2.Loc.LocalizationManager.GetTranslation("Lv") + saveData.TotalLevel.ToString();
 
 		// The shaking flag stops the first-run hint and the shake from restarting on every refresh

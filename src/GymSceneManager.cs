@@ -128,7 +128,7 @@ public partial class GymSceneManager : MonoBehaviour
     /// </summary>
     void FitIphoneX()
     {
-        if ((float)Screen.height / (float)Screen.width > 2f)
+        if ((float)Screen.height / Screen.width > 2f)
         {
             // 适配刘海屏幕
             float x = TopPanelGameObject.GetComponent<RectTransform>().sizeDelta.x;

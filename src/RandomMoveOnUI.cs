@@ -29,7 +29,7 @@ public class RandomMoveOnUI : MonoBehaviour
     bool isFlyingAway = false;
     public void Reset()
     {
-        var canvasRect = new Vector2(GymSceneManager.Instance.CanvasRectTransform.sizeDelta.x, GymSceneManager.Instance.CanvasRectTransform.sizeDelta.y);
+        var canvasRect = GymSceneManager.Instance.CanvasRectTransform.sizeDelta;
         isFlyingAway = false;
         DOTween.Kill(this.gameObject);
         lastTime = 0;

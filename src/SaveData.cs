@@ -277,8 +277,7 @@ public class SaveData
     {
         for (int i = 1; i <= ConstDefine.CustomerTable.Count; i++)
         {
-            string tempKey = "CustomerLevel" + i;
-            PlayerPrefs.SetInt(tempKey, i > 3 ? 0 : 1);
+            PlayerPrefs.SetInt("CustomerLevel" + i, i > 3 ? 0 : 1);
         }
     }
 

@@ -55,11 +55,11 @@ public class TimeManager : MonoBehaviour
     /// </summary>
     public string FormatTime(int totalSeconds)
     {
-        int nHour = (int)(totalSeconds / 3600);
+        int nHour = totalSeconds / 3600;
         string nHourString = nHour < 10 ? "0" + nHour : nHour.ToString();
-        int nMinute = (int)((totalSeconds - nHour * 3600) / 60);
+        int nMinute = (totalSeconds - nHour * 3600) / 60;
         string nMinString = nMinute < 10 ? "0" + nMinute : nMinute.ToString();
-        int nSecond = (int)(totalSeconds - nHour * 3600 - nMinute * 60);
+        int nSecond = totalSeconds - nHour * 3600 - nMinute * 60;
         string nSecString = nSecond < 10 ? "0" + nSecond : nSecond.ToString();
         return string.Format("{0}:{1}:{2}", nHourString, nMinString, nSecString);
     }

@@ -55,14 +55,13 @@ public class TurnTable : MonoBehaviour
     /// </summary>
     private void Init()
     {
-        int[] _probability = new int[7];
-        _probability[0] = 0;
-        _probability[6] = 100;
-        for (int i = 1; i < _probability.Length - 1; i++)
+        probability = new int[7];
+        probability[0] = 0;
+        probability[6] = 100;
+        for (int i = 1; i < probability.Length - 1; i++)
         {
-            _probability[i] = ConstDefine.TurnTableProbability[i - 1] + _probability[i - 1];
+            probability[i] = ConstDefine.TurnTableProbability[i - 1] + probability[i - 1];
         }
-        probability = _probability;
     }
 
     public void OnBackBtn()

@@ -93,7 +93,7 @@ public class WorldSelectionPanelController : MonoBehaviour {
                 WorldProfitRateNumberList[i - 1].text = GymSceneManager.Instance.GetNumberStringByValue(GymSceneManager.Instance.CalculateGoldEarnRate(i)) + "/S";
 
                 //完成训练频率、完成训练次数
-                trainCompleteGapList[i - 1] = (float)GymSceneManager.Instance.CalculateTrainCompleteRateByWorld(i);
+                trainCompleteGapList[i - 1] = GymSceneManager.Instance.CalculateTrainCompleteRateByWorld(i);
                 // The first time an unlocked world is seen, its count is seeded from its total
                 // level and stored immediately.
                 if(!PlayerPrefs.HasKey("TrainComplete" + i))
