@@ -190,13 +190,13 @@ public class CustomTTADManager : MyMonoSingletons<CustomTTADManager>
     public void SetNewData(String v)
     {
         Debug.Log("ABTest   value : " + v);
-        bool num = "B".Equals(v);
+        bool isGroupB = "B".Equals(v);
         // The A/B group is applied only while IsNewData still holds its default. After it is
         // stored once, later values are ignored.
         if (PlayerPrefs.GetInt("IsNewData", ConstDefine.DefaultIsNewData) != ConstDefine.DefaultIsNewData)
             return;
-        ConstDefine.isNewData = num;
-        PlayerPrefs.SetInt("IsNewData", num ? 1 : 0);
+        ConstDefine.isNewData = isGroupB;
+        PlayerPrefs.SetInt("IsNewData", isGroupB ? 1 : 0);
         if (GymSceneManager.Instance)
         {
             GymSceneManager.Instance.RefreshMaxLevels();

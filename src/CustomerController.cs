@@ -583,10 +583,10 @@ public class CustomerController : MonoBehaviour
                 break;
             case EquipmentType.RunningMachine:
                 RootTransform.rotation = Quaternion.LookRotation(new Vector3(1, 0, 0));
-                var level1 = GymSceneManager.Instance.GetEquipmentLevelByIndex(CurrentEquipmentIndex);
+                var runningMachineLevel = GymSceneManager.Instance.GetEquipmentLevelByIndex(CurrentEquipmentIndex);
                 // Level 1 of the running machine has a lower belt than the higher levels, so the
                 // customer is raised by less.
-                trainOffsetPosition = new Vector3(0, level1 == 1 ? 0.25f : 0.7f, 0);
+                trainOffsetPosition = new Vector3(0, runningMachineLevel == 1 ? 0.25f : 0.7f, 0);
                 break;
             case EquipmentType.YogaMat:
                 if (trainActionIndex == 4 || trainActionIndex == 6)
@@ -638,8 +638,8 @@ public class CustomerController : MonoBehaviour
             case EquipmentType.HulaHoop:
                 GymSceneManager.Instance.HideEquipmentByIndex(CurrentEquipmentIndex);
                 transform.rotation = Quaternion.LookRotation(new Vector3(1, 0, 0));
-                var level2 = GymSceneManager.Instance.GetEquipmentLevelByIndex(CurrentEquipmentIndex);
-                equipmentOnBodyGameObject = Instantiate(Resources.Load(GymSceneManager.Instance.GetPrefabNameByEquipmentType(EquipmentType.HulaHoop) + level2) as GameObject);
+                var hulaHoopLevel = GymSceneManager.Instance.GetEquipmentLevelByIndex(CurrentEquipmentIndex);
+                equipmentOnBodyGameObject = Instantiate(Resources.Load(GymSceneManager.Instance.GetPrefabNameByEquipmentType(EquipmentType.HulaHoop) + hulaHoopLevel) as GameObject);
                 equipmentOnBodyGameObject.transform.SetParent(HulaRootTransform, false);
                 equipmentOnBodyGameObject.transform.localPosition = Vector3.zero;
                 equipmentOnBodyGameObject.transform.localScale = Vector3.one * 0.8f;
@@ -665,11 +665,11 @@ public class CustomerController : MonoBehaviour
             case EquipmentType.AbWheel:
                 trainOffsetPosition = new Vector3(-1.35f, 0f, 0f);
                 transform.rotation = Quaternion.LookRotation(new Vector3(1, 0, 0));
-                var equipmentOnBodySequence1 = DOTween.Sequence();
+                var equipmentOnBodySequenceWheel = DOTween.Sequence();
                 // Targeted at this customer, so OnDestroy can stop it before the wheel appears.
-                equipmentOnBodySequence1.SetTarget(this);
-                equipmentOnBodySequence1.AppendInterval(0.4f / baseGymSpeedRate);
-                equipmentOnBodySequence1.AppendCallback(() =>
+                equipmentOnBodySequenceWheel.SetTarget(this);
+                equipmentOnBodySequenceWheel.AppendInterval(0.4f / baseGymSpeedRate);
+                equipmentOnBodySequenceWheel.AppendCallback(() =>
                 {
                     GymSceneManager.Instance.HideEquipmentByIndex(CurrentEquipmentIndex);
                     var level = GymSceneManager.Instance.GetEquipmentLevelByIndex(CurrentEquipmentIndex);

@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// Moves one swimmer through a two-length race: up the lane to z = 23.45, turn, then back to z =
-/// -23.45, where it finishes. Start() sets speed, and Click() boosts the player only.
+/// -23.45, where it finishes. StartRace() sets speed, and Click() boosts the player only.
 /// </summary>
 public class CustomerSwimController : MonoBehaviour
 {
@@ -98,7 +98,7 @@ public class CustomerSwimController : MonoBehaviour
     /// racer enters the water and the Race state begins. The speed is set right away, but it is not
     /// used until Race.
     /// </summary>
-    public void StartRate()
+    public void StartRace()
     {
         rank = -1;
         customerSwimStatus = CustomerSwimStatus.Jump;

@@ -44,16 +44,16 @@ public class CustomerTabController : MonoBehaviour
         // camera can frame any of them from a fixed offset.
         if(!customerModelTransformDic.ContainsKey(currentCustomerIndex))
         {
-            var temp = Instantiate(Resources.Load("Prefabs/Customer/Customer" + currentCustomerIndex) as GameObject);
+            var customerModel = Instantiate(Resources.Load("Prefabs/Customer/Customer" + currentCustomerIndex) as GameObject);
             // Only a log happens here. A missing prefab still throws on the next line.
-            if(!temp)
+            if(!customerModel)
             {
                 Debug.LogError("找不到对应的模型文件");
             }
-            temp.transform.SetParent(GymSceneManager.Instance.ModelCustomerRootTransform, false);
-            temp.transform.localPosition = new Vector3(customerModelTransformDic.Count * 10, 0, 0);
-            temp.transform.GetComponent<CustomerController>().PlayRandomIdle();
-            customerModelTransformDic.Add(currentCustomerIndex, temp.transform);
+            customerModel.transform.SetParent(GymSceneManager.Instance.ModelCustomerRootTransform, false);
+            customerModel.transform.localPosition = new Vector3(customerModelTransformDic.Count * 10, 0, 0);
+            customerModel.transform.GetComponent<CustomerController>().PlayRandomIdle();
+            customerModelTransformDic.Add(currentCustomerIndex, customerModel.transform);
         }
         currentCustomerAvatarTransform = customerModelTransformDic[currentCustomerIndex];
         currentCustomerAvatarTransform.GetComponent<CustomerController>().StartVictoryInstant();

@@ -159,11 +159,11 @@ public class FTUEMaskPanelController : MonoBehaviour
             countingLock = true;
         });
         DOTween.Kill(this.gameObject);
-        var lSequence2 = DOTween.Sequence();
-        lSequence2.SetUpdate(true);
-        lSequence2.SetTarget(this.gameObject);
-        lSequence2.AppendInterval(1.5f);
-        lSequence2.AppendCallback(() =>
+        var lButtonSequence = DOTween.Sequence();
+        lButtonSequence.SetUpdate(true);
+        lButtonSequence.SetTarget(this.gameObject);
+        lButtonSequence.AppendInterval(1.5f);
+        lButtonSequence.AppendCallback(() =>
         {
             ButtonGameObject.GetComponent<Button>().interactable = true;
             ButtonText.gameObject.SetActive(true);
@@ -215,12 +215,12 @@ public class FTUEMaskPanelController : MonoBehaviour
                 ClickAccCircleGameObject.SetActive(true);
                 ClickAccCircleGameObject.transform.localScale = Vector3.one * 0.8f;
                 // Tagged with the gameObject, so the next step or HideMask stops this pulse.
-                var lSequence4 = DOTween.Sequence();
-                lSequence4.SetTarget(this.gameObject);
-                lSequence4.Append(ClickAccCircleGameObject.transform.DOScale(1.2f, 0.2f));
-                lSequence4.Append(ClickAccCircleGameObject.transform.DOScale(0.8f, 0.2f));
-                lSequence4.SetUpdate(true);
-                lSequence4.SetLoops(-1);
+                var lCircleSequence = DOTween.Sequence();
+                lCircleSequence.SetTarget(this.gameObject);
+                lCircleSequence.Append(ClickAccCircleGameObject.transform.DOScale(1.2f, 0.2f));
+                lCircleSequence.Append(ClickAccCircleGameObject.transform.DOScale(0.8f, 0.2f));
+                lCircleSequence.SetUpdate(true);
+                lCircleSequence.SetLoops(-1);
                 // Clears the dimming that SetMaskTarget just laid out, leaving only the hand and
                 // the pulsing circle.
                 SetNoMask();

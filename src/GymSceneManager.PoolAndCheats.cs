@@ -129,7 +129,7 @@ public partial class GymSceneManager : MonoBehaviour
         else
         {
             SwimPriceGivingADNotAvailableText.text = LocalizationManager.GetTranslation("AD is not available");
-            var tempStr = SwimPriceGivingADNotAvailableText.GetComponent<Text>().text;
+            var currentStr = SwimPriceGivingADNotAvailableText.GetComponent<Text>().text;
             SwimPriceGivingADNotAvailableText.gameObject.SetActive(true);
             SwimPriceGivingADButton.interactable = false;
             DOTween.Kill(SwimPriceGivingADButton);
@@ -156,7 +156,7 @@ public partial class GymSceneManager : MonoBehaviour
             s2.AppendInterval(0.5f);
             s2.AppendCallback(() =>
             {
-                SwimPriceGivingADNotAvailableText.text = tempStr.Substring(0, tempStr.Length - index);
+                SwimPriceGivingADNotAvailableText.text = currentStr.Substring(0, currentStr.Length - index);
                 if (--index < 0)
                 {
                     index = 3;
@@ -375,54 +375,54 @@ public partial class GymSceneManager : MonoBehaviour
 
         // At rank 9 the index stays 0, the lone star slot; otherwise the 1-based addStar maps to
         // the slot layout, so it is used as is in three-star rows and minus one in five-star rows.
-        int tempIndex = 0;//防止数组越界
+        int starIndex = 0;//防止数组越界
         if (oldRank < 9)
         {
             if (ConstDefine.SwimRankStarCount[oldRank - 1] == 3)
             {
-                tempIndex = addStar;
+                starIndex = addStar;
             }
             else
             {
-                tempIndex = addStar - 1;
+                starIndex = addStar - 1;
             }
         }
 
         if (swimPlayerRank == 1 && addStar > 0)
         {
-            EmptyStarGameObjectList[tempIndex].SetActive(true);
-            DOTween.Kill(StarGameObjectList[tempIndex]);
-            var endPosition = StarGameObjectList[tempIndex].GetComponent<RectTransform>().anchoredPosition;
-            var tempTransform = SwimRankStarGameObjectList[0].transform.parent;
+            EmptyStarGameObjectList[starIndex].SetActive(true);
+            DOTween.Kill(StarGameObjectList[starIndex]);
+            var endPosition = StarGameObjectList[starIndex].GetComponent<RectTransform>().anchoredPosition;
+            var sourceStarParent = SwimRankStarGameObjectList[0].transform.parent;
             // Reparents the source star briefly so its anchored position is read in the same space
             // as the target star, letting the new star start where the source star sits.
-            SwimRankStarGameObjectList[0].transform.parent = StarGameObjectList[tempIndex].transform.parent;
-            StarGameObjectList[tempIndex].GetComponent<RectTransform>().anchoredPosition =
+            SwimRankStarGameObjectList[0].transform.parent = StarGameObjectList[starIndex].transform.parent;
+            StarGameObjectList[starIndex].GetComponent<RectTransform>().anchoredPosition =
                 SwimRankStarGameObjectList[0].GetComponent<RectTransform>().anchoredPosition;
             // The source star goes back to its own parent so only the target moves.
-            SwimRankStarGameObjectList[0].transform.parent = tempTransform;
-            StarGameObjectList[tempIndex].transform.localScale = Vector3.zero;
+            SwimRankStarGameObjectList[0].transform.parent = sourceStarParent;
+            StarGameObjectList[starIndex].transform.localScale = Vector3.zero;
             var s = DOTween.Sequence();
-            s.Append(StarGameObjectList[tempIndex].transform.DOScale(Vector3.one, 1f).SetEase(Ease.OutBack)
-                .SetTarget(StarGameObjectList[tempIndex]));
+            s.Append(StarGameObjectList[starIndex].transform.DOScale(Vector3.one, 1f).SetEase(Ease.OutBack)
+                .SetTarget(StarGameObjectList[starIndex]));
             s.AppendCallback(() =>
             {
                 // The star first grows in place at the source position, then flies to its slot.
-                StarGameObjectList[tempIndex].GetComponent<RectTransform>().DOAnchorPos(endPosition, 1f).SetEase(Ease.InQuad)
-                    .SetTarget(StarGameObjectList[tempIndex]);
+                StarGameObjectList[starIndex].GetComponent<RectTransform>().DOAnchorPos(endPosition, 1f).SetEase(Ease.InQuad)
+                    .SetTarget(StarGameObjectList[starIndex]);
             });
         }
 
         if (swimPlayerRank == 4 && addStar > 0)
         {
-            DOTween.Kill(StarGameObjectList[tempIndex]);
-            StarGameObjectList[tempIndex].SetActive(true);
-            StarGameObjectList[tempIndex].transform.localScale = Vector3.one;
+            DOTween.Kill(StarGameObjectList[starIndex]);
+            StarGameObjectList[starIndex].SetActive(true);
+            StarGameObjectList[starIndex].transform.localScale = Vector3.one;
             var s = DOTween.Sequence();
             s.AppendInterval(0.5f);
             s.AppendCallback(() =>
             {
-                StarGameObjectList[tempIndex].transform.DOScale(Vector3.zero, 1f).SetEase(Ease.InBack);
+                StarGameObjectList[starIndex].transform.DOScale(Vector3.zero, 1f).SetEase(Ease.InBack);
             });
         }
 
@@ -486,18 +486,18 @@ public partial class GymSceneManager : MonoBehaviour
             }
         }
 
-        foreach (var swimPlayerController in swimCustomerList)
+        foreach (var swimController in swimCustomerList)
         {
             // Customers who did not place in the top three are set to rank 4 and hidden so only
             // placed swimmers celebrate.
-            if (swimPlayerController.rank > 0 && swimPlayerController.rank <= 3)
+            if (swimController.rank > 0 && swimController.rank <= 3)
             {
-                swimPlayerController.StartCelebration(swimPlayerController.rank);
+                swimController.StartCelebration(swimController.rank);
             }
             else
             {
-                swimPlayerController.rank = 4;
-                swimPlayerController.gameObject.SetActive(false);
+                swimController.rank = 4;
+                swimController.gameObject.SetActive(false);
             }
         }
 
@@ -522,9 +522,9 @@ public partial class GymSceneManager : MonoBehaviour
     void SwimStartRace()
     {
         swimmingPoolStatus = SwimmingPoolStatus.Racing;
-        foreach (var swimPlayerController in swimCustomerList)
+        foreach (var swimController in swimCustomerList)
         {
-            swimPlayerController.StartRate();
+            swimController.StartRace();
         }
 
         swimFinishRaceCount = 0;

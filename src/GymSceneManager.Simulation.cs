@@ -567,15 +567,15 @@ public partial class GymSceneManager : MonoBehaviour
         gold *= GetProfitRateByEquipmentIndex(pCustomerController.CurrentEquipmentIndex);
         gold *= (1f + saveData.GetExtraGoldRate(pCustomerController.CustomerIndex));
 
-        GameObject gameObject = Instantiate(Resources.Load("Prefabs/Effect/Money_FX") as GameObject);
+        GameObject moneyEffect = Instantiate(Resources.Load("Prefabs/Effect/Money_FX") as GameObject);
         if (isDoublingGold)
         {
-            ParticleSystem.MainModule mainModule = gameObject.GetComponent<ParticleSystem>().main;
+            ParticleSystem.MainModule mainModule = moneyEffect.GetComponent<ParticleSystem>().main;
             mainModule.maxParticles = 120;
             mainModule.startSize = mainModule.startSize.constant * 2f;
         }
-        gameObject.transform.localPosition = pCustomerController.transform.position + new Vector3(0f, 3f, 0f);
-        Destroy(gameObject, 2f);
+        moneyEffect.transform.localPosition = pCustomerController.transform.position + new Vector3(0f, 3f, 0f);
+        Destroy(moneyEffect, 2f);
 
         Vector2 screenPosition = MainCamera.WorldToScreenPoint(pCustomerController.transform.position + new Vector3(0, 3f, 0));
         ShowAddGoldEffect(screenPosition, gold, isDoublingGold ? 1.5f : 1);
@@ -737,15 +737,15 @@ public partial class GymSceneManager : MonoBehaviour
     void AddNewComeCustomer(bool pStartFromDoor)
     {
         CustomerController customerController = GenerateNewCustomer();
-        Vector3 pDestination;
+        Vector3 destination;
 
         if (pStartFromDoor)
         {
             //從門口直接湧入
             if (queueCustomerList.Count == 0)
             {
-                pDestination = enterGymPosition + new Vector3(-1.5f, 0, 0);
-                customerController.RunPath(new List<Vector3> { pDestination, enterGymPosition });
+                destination = enterGymPosition + new Vector3(-1.5f, 0, 0);
+                customerController.RunPath(new List<Vector3> { destination, enterGymPosition });
             }
             else
             {
@@ -759,13 +759,13 @@ public partial class GymSceneManager : MonoBehaviour
                 // the last customer.
                 if (lastQueuePosition.x - ConstDefine.CustomerBodySize >= startPosition.x)
                 {
-                    pDestination = lastQueuePosition + new Vector3(-3.4f, 0, 0);
-                    customerController.RunPath(new List<Vector3> { pDestination, enterGymPosition });
+                    destination = lastQueuePosition + new Vector3(-3.4f, 0, 0);
+                    customerController.RunPath(new List<Vector3> { destination, enterGymPosition });
                 }
                 else
                 {
-                    pDestination = new Vector3(startPosition.x, 0, lastQueuePosition.z - 3.4f);
-                    customerController.RunPath(new List<Vector3> { pDestination, startPosition, enterGymPosition });
+                    destination = new Vector3(startPosition.x, 0, lastQueuePosition.z - 3.4f);
+                    customerController.RunPath(new List<Vector3> { destination, startPosition, enterGymPosition });
                 }
             }
 
@@ -780,13 +780,13 @@ public partial class GymSceneManager : MonoBehaviour
             // the queue is empty or the last customer is already more than 1.7 ahead of it.
             if (queueCustomerList.Count == 0 || queueCustomerList[queueCustomerList.Count - 1].RootTransform.localPosition.z > startPosition.z + ConstDefine.CustomerBodySize)
             {
-                pDestination = startPosition;
+                destination = startPosition;
             }
             else
             {
-                pDestination = queueCustomerList[queueCustomerList.Count - 1].RootTransform.localPosition + new Vector3(0, 0, -ConstDefine.CustomerBodySize);
+                destination = queueCustomerList[queueCustomerList.Count - 1].RootTransform.localPosition + new Vector3(0, 0, -ConstDefine.CustomerBodySize);
             }
-            customerController.RunPath(GetEnterGymPath(pDestination));
+            customerController.RunPath(GetEnterGymPath(destination));
         }
         queueCustomerList.Add(customerController);
     }

@@ -102,11 +102,11 @@ public partial class GymSceneManager : MonoBehaviour {
         DOTween.Kill(TicketButton);
         TicketButton.transform.localScale = Vector3.one;
 
-        Sequence toHerfSquence = DOTween.Sequence();
-        toHerfSquence.Append(TicketButton.transform.DOScale(1.1f, 0.1f));
-        toHerfSquence.Append(TicketButton.transform.DOScale(1.0f, 0.1f));
+        Sequence pulseSequence = DOTween.Sequence();
+        pulseSequence.Append(TicketButton.transform.DOScale(1.1f, 0.1f));
+        pulseSequence.Append(TicketButton.transform.DOScale(1.0f, 0.1f));
 
-        toHerfSquence.SetTarget(TicketButton);
+        pulseSequence.SetTarget(TicketButton);
 
         SoundManager.Instance.PlaySFX_Click();
 
@@ -140,11 +140,11 @@ public partial class GymSceneManager : MonoBehaviour {
         DOTween.Kill(SpeedButton);
         SpeedButton.transform.localScale = Vector3.one;
 
-        Sequence toHerfSquence = DOTween.Sequence();
-        toHerfSquence.Append(SpeedButton.transform.DOScale(1.1f, 0.1f));
-        toHerfSquence.Append(SpeedButton.transform.DOScale(1.0f, 0.1f));
+        Sequence pulseSequence = DOTween.Sequence();
+        pulseSequence.Append(SpeedButton.transform.DOScale(1.1f, 0.1f));
+        pulseSequence.Append(SpeedButton.transform.DOScale(1.0f, 0.1f));
 
-        toHerfSquence.SetTarget(SpeedButton);
+        pulseSequence.SetTarget(SpeedButton);
 
         SoundManager.Instance.PlaySFX_Click();
 
@@ -254,10 +254,10 @@ public partial class GymSceneManager : MonoBehaviour {
         DOTween.Kill(EquipmentButton);
         EquipmentButton.transform.localScale = Vector3.one;
 
-        Sequence toHerfSquence = DOTween.Sequence();
-        toHerfSquence.Append(EquipmentButton.transform.DOScale(1.1f, 0.1f));
-        toHerfSquence.Append(EquipmentButton.transform.DOScale(1.0f, 0.1f));
-        toHerfSquence.SetTarget(EquipmentButton);
+        Sequence pulseSequence = DOTween.Sequence();
+        pulseSequence.Append(EquipmentButton.transform.DOScale(1.1f, 0.1f));
+        pulseSequence.Append(EquipmentButton.transform.DOScale(1.0f, 0.1f));
+        pulseSequence.SetTarget(EquipmentButton);
 
         SoundManager.Instance.PlaySFX_Click();
 
@@ -296,10 +296,10 @@ public partial class GymSceneManager : MonoBehaviour {
         //抖动效果
         DOTween.Kill(NewComeFrequencyButton);
         NewComeFrequencyButton.transform.localScale = Vector3.one;
-        Sequence toHerfSquence = DOTween.Sequence();
-        toHerfSquence.Append(NewComeFrequencyButton.transform.DOScale(1.1f, 0.1f));
-        toHerfSquence.Append(NewComeFrequencyButton.transform.DOScale(1.0f, 0.1f));
-        toHerfSquence.SetTarget(NewComeFrequencyButton);
+        Sequence pulseSequence = DOTween.Sequence();
+        pulseSequence.Append(NewComeFrequencyButton.transform.DOScale(1.1f, 0.1f));
+        pulseSequence.Append(NewComeFrequencyButton.transform.DOScale(1.0f, 0.1f));
+        pulseSequence.SetTarget(NewComeFrequencyButton);
 
         // These click handlers play the sound before the pulse. The earlier handlers do the
         // opposite; the effect is the same.
@@ -332,10 +332,10 @@ public partial class GymSceneManager : MonoBehaviour {
         //抖动效果
         DOTween.Kill(WaitLineCapacityButton);
         WaitLineCapacityButton.transform.localScale = Vector3.one;
-        Sequence toHerfSquence = DOTween.Sequence();
-        toHerfSquence.Append(WaitLineCapacityButton.transform.DOScale(1.1f, 0.1f));
-        toHerfSquence.Append(WaitLineCapacityButton.transform.DOScale(1.0f, 0.1f));
-        toHerfSquence.SetTarget(WaitLineCapacityButton);
+        Sequence pulseSequence = DOTween.Sequence();
+        pulseSequence.Append(WaitLineCapacityButton.transform.DOScale(1.1f, 0.1f));
+        pulseSequence.Append(WaitLineCapacityButton.transform.DOScale(1.0f, 0.1f));
+        pulseSequence.SetTarget(WaitLineCapacityButton);
 
         UpgradeWaitLineCapacity();
 
@@ -368,10 +368,10 @@ public partial class GymSceneManager : MonoBehaviour {
         //抖动效果
         DOTween.Kill(EnergyDrinkButton);
         EnergyDrinkButton.transform.localScale = Vector3.one;
-        Sequence toHerfSquence = DOTween.Sequence();
-        toHerfSquence.Append(EnergyDrinkButton.transform.DOScale(1.1f, 0.1f));
-        toHerfSquence.Append(EnergyDrinkButton.transform.DOScale(1.0f, 0.1f));
-        toHerfSquence.SetTarget(EnergyDrinkButton);
+        Sequence pulseSequence = DOTween.Sequence();
+        pulseSequence.Append(EnergyDrinkButton.transform.DOScale(1.1f, 0.1f));
+        pulseSequence.Append(EnergyDrinkButton.transform.DOScale(1.0f, 0.1f));
+        pulseSequence.SetTarget(EnergyDrinkButton);
 
         UpgradeEnergyDrink();
 
@@ -405,10 +405,10 @@ public partial class GymSceneManager : MonoBehaviour {
         //抖动效果
         DOTween.Kill(AirConditionButton);
         AirConditionButton.transform.localScale = Vector3.one;
-        Sequence toHerfSquence = DOTween.Sequence();
-        toHerfSquence.Append(AirConditionButton.transform.DOScale(1.1f, 0.1f));
-        toHerfSquence.Append(AirConditionButton.transform.DOScale(1.0f, 0.1f));
-        toHerfSquence.SetTarget(AirConditionButton);
+        Sequence pulseSequence = DOTween.Sequence();
+        pulseSequence.Append(AirConditionButton.transform.DOScale(1.1f, 0.1f));
+        pulseSequence.Append(AirConditionButton.transform.DOScale(1.0f, 0.1f));
+        pulseSequence.SetTarget(AirConditionButton);
 
         UpgradeAirCondition();
 
@@ -440,10 +440,10 @@ public partial class GymSceneManager : MonoBehaviour {
         //抖动效果
         DOTween.Kill(BathRoomButton);
         BathRoomButton.transform.localScale = Vector3.one;
-        Sequence toHerfSquence = DOTween.Sequence();
-        toHerfSquence.Append(BathRoomButton.transform.DOScale(1.1f, 0.1f));
-        toHerfSquence.Append(BathRoomButton.transform.DOScale(1.0f, 0.1f));
-        toHerfSquence.SetTarget(BathRoomButton);
+        Sequence pulseSequence = DOTween.Sequence();
+        pulseSequence.Append(BathRoomButton.transform.DOScale(1.1f, 0.1f));
+        pulseSequence.Append(BathRoomButton.transform.DOScale(1.0f, 0.1f));
+        pulseSequence.SetTarget(BathRoomButton);
 
         UpgradeBathRoom();
 

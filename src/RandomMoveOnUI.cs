@@ -70,7 +70,7 @@ public class RandomMoveOnUI : MonoBehaviour
 
         if (lastTime < ConstDefine.FloatingBonusADOccurLastTime)
         {
-            float Ox = direction.x; // O 的 x 作为上一帧记录
+            float previousDirectionX = direction.x;
             // Bounces flip only the sign and reuse the entry magnitudes, so every later path keeps
             // the angle set in Reset. The icon starts past a side edge, so the first frames push
             // it inward, matching its heading.
@@ -79,7 +79,7 @@ public class RandomMoveOnUI : MonoBehaviour
 
             // Only a side-wall bounce changes direction.x. That re-tilts the icon and restarts its
             // endless shake, with the old one killed first so loops don't stack.
-            if (Math.Abs(direction.x - Ox) > 0.001f)
+            if (Math.Abs(direction.x - previousDirectionX) > 0.001f)
             {
                 rectTransform.rotation = Quaternion.Euler(0, 0, direction.x >= 0 ? -30 : 30);
                 DOTween.Kill(this.gameObject);

@@ -333,17 +333,17 @@ public class SaveData
     public List<TaskClass> GetCurrentAchievementList()
     {
         List<TaskClass> tempList = new List<TaskClass>();
-        foreach (var temp in DBManager.AchievementDic)
+        foreach (var achievement in DBManager.AchievementDic)
         {
-            if (PlayerPrefs.GetInt("Achievement" + temp.Key, 0) == 0)
+            if (PlayerPrefs.GetInt("Achievement" + achievement.Key, 0) == 0)
             {
-                if (temp.Value.PreviousTaskID1 == 0 || PlayerPrefs.GetInt("Achievement" + temp.Value.PreviousTaskID1, 0) == 1)
+                if (achievement.Value.PreviousTaskID1 == 0 || PlayerPrefs.GetInt("Achievement" + achievement.Value.PreviousTaskID1, 0) == 1)
                 {
-                    if (temp.Value.PreviousTaskID2 == 0 || PlayerPrefs.GetInt("Achievement" + temp.Value.PreviousTaskID2, 0) == 1)
+                    if (achievement.Value.PreviousTaskID2 == 0 || PlayerPrefs.GetInt("Achievement" + achievement.Value.PreviousTaskID2, 0) == 1)
                     {
-                        if (temp.Value.PreviousTaskID3 == 0 || PlayerPrefs.GetInt("Achievement" + temp.Value.PreviousTaskID3, 0) == 1)
+                        if (achievement.Value.PreviousTaskID3 == 0 || PlayerPrefs.GetInt("Achievement" + achievement.Value.PreviousTaskID3, 0) == 1)
                         {
-                            tempList.Add(temp.Value);
+                            tempList.Add(achievement.Value);
                         }
                     }
                 }
@@ -661,17 +661,17 @@ public class SaveData
     /// </summary>
     public bool CheckAchievementComplete()
     {
-        foreach (var temp in DBManager.AchievementDic)
+        foreach (var achievement in DBManager.AchievementDic)
         {
-            if (PlayerPrefs.GetInt("Achievement" + temp.Key, 0) == 0)
+            if (PlayerPrefs.GetInt("Achievement" + achievement.Key, 0) == 0)
             {
-                if (temp.Value.PreviousTaskID1 == 0 || PlayerPrefs.GetInt("Achievement" + temp.Value.PreviousTaskID1, 0) == 1)
+                if (achievement.Value.PreviousTaskID1 == 0 || PlayerPrefs.GetInt("Achievement" + achievement.Value.PreviousTaskID1, 0) == 1)
                 {
-                    if (temp.Value.PreviousTaskID2 == 0 || PlayerPrefs.GetInt("Achievement" + temp.Value.PreviousTaskID2, 0) == 1)
+                    if (achievement.Value.PreviousTaskID2 == 0 || PlayerPrefs.GetInt("Achievement" + achievement.Value.PreviousTaskID2, 0) == 1)
                     {
-                        if (temp.Value.PreviousTaskID3 == 0 || PlayerPrefs.GetInt("Achievement" + temp.Value.PreviousTaskID3, 0) == 1)
+                        if (achievement.Value.PreviousTaskID3 == 0 || PlayerPrefs.GetInt("Achievement" + achievement.Value.PreviousTaskID3, 0) == 1)
                         {
-                            if (CheckTaskComplete(temp.Value))
+                            if (CheckTaskComplete(achievement.Value))
                             {
                                 return true;
                             }
