@@ -4,7 +4,7 @@ using Xunit;
 
 namespace GymGame.Tests
 {
-    /// <summary>Job 24: the roller-coaster ride loop and its buttons.</summary>
+    /// <summary>The roller-coaster ride loop and its buttons.</summary>
     public class BattleTests : SceneTest
     {
         private BattleSceneManager Start()

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace GymGame.Tests
 {
-    /// <summary>Jobs 8-11: the double bonus, the floating bonus, the gem bag and the offline reward.</summary>
+    /// <summary>The double bonus, the floating bonus, the gem bag and the offline reward.</summary>
     public class BonusTests : SceneTest
     {
         [Fact]

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace GymGame.Tests
 {
-    /// <summary>Jobs 12-15: daily check-in, lucky wheel, main task and achievements.</summary>
+    /// <summary>Daily check-in, lucky wheel, main task and achievements.</summary>
     public class DailyTests : SceneTest
     {
         [Fact]

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace GymGame.Tests
 {
-    /// <summary>Jobs 1-3 and 22: the start, the gym running by itself, tap speed-up, the save.</summary>
+    /// <summary>The start, the gym running by itself, tap speed-up, the save.</summary>
     public class GymStartTests : SceneTest
     {
         [Fact]

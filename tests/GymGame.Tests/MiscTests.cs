@@ -7,7 +7,7 @@ using Xunit;
 
 namespace GymGame.Tests
 {
-    /// <summary>Jobs 18-21 and 23: settings, rating prompt, tutorial at level 6, cheats, analytics and ads.</summary>
+    /// <summary>Settings, rating prompt, tutorial at level 6, cheats, analytics and ads.</summary>
     public class MiscTests : SceneTest
     {
         [Fact]

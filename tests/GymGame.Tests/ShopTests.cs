@@ -4,7 +4,7 @@ using Xunit;
 
 namespace GymGame.Tests
 {
-    /// <summary>Jobs 4-7: level up, the fitness shop's club, manager and customer tabs.</summary>
+    /// <summary>Level up, the fitness shop's club, manager and customer tabs.</summary>
     public class ShopTests : SceneTest
     {
         private void StartWith(float gold = 0, int gems = 0, int level = 1, float tickets = 0)

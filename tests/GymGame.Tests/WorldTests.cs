@@ -5,7 +5,7 @@ using Xunit;
 
 namespace GymGame.Tests
 {
-    /// <summary>Jobs 16-17: world selection and the swimming pool.</summary>
+    /// <summary>World selection and the swimming pool.</summary>
     public class WorldTests : SceneTest
     {
         [Fact]
