@@ -180,7 +180,7 @@ public partial class GymSceneManager : MonoBehaviour
         // The floating reward is 300 times CalculateGoldEarnRate, using the current save levels
         // whatever world index is passed.
         floatingBonusGold = ConstDefine.FloatingBonusGoldEquipTime * CalculateGoldEarnRate(0);
-        if (TGSDKManager.CouldShowAD("FLOATING_BONUS_AD_SCENE_ID")) 
+        if (TGSDKManager.CouldShowAD(TGSDKManager.RANDOM_FLOAT))
         {
             IsFloatShowing = true;
             ADFloatingButton.gameObject.SetActive(true);
@@ -274,15 +274,15 @@ public partial class GymSceneManager : MonoBehaviour
             else
             {
                 List<int> availableBuff = new List<int>();
-                if (TGSDKManager.CouldShowAD("DOUBLE_GOLD_AD_SCENE_ID"))
+                if (TGSDKManager.CouldShowAD(TGSDKManager.DOUBLE_GOLD))
                 {
                     availableBuff.Add(1);
                 }
-                if (TGSDKManager.CouldShowAD("DOUBLE_EXP_AD_SCENE_ID"))
+                if (TGSDKManager.CouldShowAD(TGSDKManager.DOUBLE_EXP))
                 {
                     availableBuff.Add(2);
                 }
-                if (TGSDKManager.CouldShowAD("DOUBLE_SPEED_AD_SCENE_ID"))
+                if (TGSDKManager.CouldShowAD(TGSDKManager.DOUBLE_SPEED))
                 {
                     availableBuff.Add(3);
                 }

@@ -32,7 +32,7 @@ public partial class GymSceneManager : MonoBehaviour {
         BackLightGameObject.transform.DORotate(new Vector3(0, 0, 360), 4.0f, RotateMode.FastBeyond360).SetLoops(-1, LoopType.Incremental).SetEase(Ease.Linear);
 
         //刷新广告按钮状态
-        if (TGSDKManager.CouldShowAD("YOUR_LEVELUP_AD_SCENE_ID") || saveData.FirstLevelUpADClick) {
+        if (TGSDKManager.CouldShowAD(LevelUpMulti3ADPlacementId) || saveData.FirstLevelUpADClick) {
             // The ad button is enabled when an ad is ready, or when the first level-up ad click is
             // still available.
             LevelUpADDisableTextGameObject.SetActive(false);
@@ -51,7 +51,7 @@ public partial class GymSceneManager : MonoBehaviour {
             checkSequence.AppendCallback(() => {
                 // This polls once per second until an ad is ready, then enables the button and
                 // kills its own sequence and the dot animation, because both target the button.
-                if (TGSDKManager.CouldShowAD("YOUR_LEVELUP_AD_SCENE_ID")) {
+                if (TGSDKManager.CouldShowAD(LevelUpMulti3ADPlacementId)) {
                     LevelUpADDisableTextGameObject.SetActive(false);
                     LevelUpADButton.interactable = true;
                     // This kill ends the infinite loops, so they never run after an ad becomes

@@ -850,7 +850,7 @@ public partial class GymSceneManager : MonoBehaviour
         Sequence checkSequence = DOTween.Sequence();
         checkSequence.AppendCallback(() =>
         {
-            if (TGSDKManager.CouldShowAD("OffLineMulti3"))
+            if (TGSDKManager.CouldShowAD(TGSDKManager.OFFLINE_REWARD_MULTI3))
             {
                 OffLineMulti3Button.interactable = true;
                 OffLineADNotAvailableGameObject.SetActive(false);
